@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.Events;
 using System.Linq;
-using Framework.Utility;
 using System;
 
 /// <summary>

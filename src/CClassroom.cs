@@ -1,5 +1,4 @@
 using UnityEngine;
-using Framework.Utility;
 
 /// <summary>
 /// 班级-combin

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
-using Spine.Unity;
 
 [XLua.Hotfix(XLua.HotfixFlag.Stateless)]
 public class CFireman : CPlayerBase

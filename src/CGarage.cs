@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using DG.Tweening;
 using SWS;
-using CnControls;
 
 [XLua.Hotfix(XLua.HotfixFlag.Stateless)]
 public class CGarage : CBuildingBase

@@ -13,7 +13,6 @@ using ByteDance.Game.Ob.Agent;
 using Ohayoo.Event;
 using ByteDance.Game.Ob.Event;
 using ByteDance.Game.Ob.Agent.Report;
-using UnityEngine.Android;
 public class COhayooSDK
 {
     public static COhayooSDK Inst = new COhayooSDK();

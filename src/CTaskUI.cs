@@ -223,7 +223,7 @@ public class CTaskUI : CBaseUI
         // The claim is reported, the player data is given the claimed ID, and the controller
         // rechecks task state. Only after that is the panel redrawn, so it reflects the updated
         // tasks.
-        CMelravanSDK.Inst.TaskEventLogReport((ushort)message1.ID);
+        COhayooSDK.Inst.TaskEventLogReport((ushort)message1.ID);
         LocalPlayer.GetNewTaskID((ushort)message1.ID);
         MainPlayController.CheckTaskState();
         RefreshTaskUI();

@@ -47,7 +47,7 @@ public class XPointEvent : MonoBehaviour,
         return point;
     }
 
-    public static void AutoAddListener(GameObject obj, CallBack callback, object param)
+    public static void AutoAddListener(GameObject obj, CallBack callback, object param = null)
     {
         AutoGetPointEvent(obj).AddListener(callback, param);
     }
