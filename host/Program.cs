@@ -3,7 +3,8 @@
  * loads the boot scene, steps frames and runs the player's commands, from its arguments or, when
  * there are none, from standard input, one a line:
  *   wait SECONDS   let the game run that long
- *   click PATH     pointer down, up and click on a UI node (toggles flip)
+ *   click PATH     pointer down, up and click on a UI node
+ *   toggle PATH    the same click on a toggle, which flips it
  *   tap PATH       a touch on the screen point over a scene object (a building, a lock icon)
  *   drag DX DY     a one-finger drag over the map
  *   pinch DELTA    two fingers apart (zoom in) or together (zoom out)
@@ -58,6 +59,7 @@ static class Program
                 EngineHost.Wait(Number(rest));
                 break;
             case "click":
+            case "toggle":
                 Console.WriteLine(EngineHost.Click(rest) ? "clicked " + rest : "cannot click " + rest);
                 break;
             case "tap":
