@@ -1,0 +1,77 @@
+// Helpers for the job tests of settings, guide, camera, save, SDK, scene loading, UI parts and
+// sounds: the guide played through, the first task done and claimed, a restart after time away,
+// and the sound source.
+using System;
+using System.IO;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+static class PlayerSteps
+{
+    public const string GuideMask = "Canvas_AlwaysUI/Guide(Clone)";
+    public const string Dormitory = "BuildingRoot/1/Building_Dormitory(Clone)";
+    public const string TaskButton = "MainUI(Clone)/Right/Btn_Task";
+    public const string SettingButton = "MainUI(Clone)/Top/Right/Setting/Button";
+    public const string AdButton = "Double_Income(Clone)/View/Button";
+    public const string AdCount = "Double_Income(Clone)/View/BGmID/Bgbottom/AdvRateBg /Text_TimeLast";
+
+    /// <summary>A new player booted and through the guide; returns the save folder.</summary>
+    public static string NewPlayerPastGuide()
+    {
+        string folder = GameRun.NewSaveFolder();
+        GameRun.Boot(folder);
+        Assert.True(EngineHost.Click(GuideMask));
+        EngineHost.Wait(1.5f);
+        FinishGuideFromBuildingStep();
+        return folder;
+    }
+
+    /// <summary>The guide's building and UI steps, then the building and task panels they opened closed.</summary>
+    public static void FinishGuideFromBuildingStep()
+    {
+        Assert.True(EngineHost.Tap(Dormitory));
+        EngineHost.Wait(1.5f);
+        Assert.True(EngineHost.Click(TaskButton));
+        EngineHost.Wait(1);
+        Assert.True(EngineHost.Click("TaskPop(Clone)/TaskBG"));
+        Assert.True(EngineHost.Click("BuildingPop(Clone)/Bg_Close"));
+        EngineHost.Wait(1);
+        Assert.Null(EngineHost.Find(GuideMask));
+    }
+
+    /// <summary>Upgrades the dormitory's first bed in the building panel (task 1) and claims the task
+    /// from the HUD shortcut.</summary>
+    public static void UpgradeBedAndClaim()
+    {
+        Assert.True(EngineHost.Tap(Dormitory));
+        EngineHost.Wait(1);
+        Assert.True(EngineHost.Click("BuildingPop(Clone)/Bg/BuildingContent/BuildLayout/Viewport/Content/Obj1"));
+        Assert.True(EngineHost.Click("BuildingPop(Clone)/Bg/BuildingContent/ObjInfo/btn_build/Button_build"));
+        Assert.True(EngineHost.Click("BuildingPop(Clone)/Bg_Close"));
+        EngineHost.Wait(1);
+        Assert.True(EngineHost.Click("MainUI(Clone)/Bottom/Left/Task_Shortcut"));
+    }
+
+    /// <summary>Opens the double income panel from the HUD, ready for its ad button.</summary>
+    public static void OpenDoubleIncome()
+    {
+        Assert.True(EngineHost.Click("MainUI(Clone)/Bottom/Right/Btn_people"));
+        EngineHost.Wait(0.5f);
+    }
+
+    /// <summary>The app quits, the player stays away that long (the server's logout time moved back),
+    /// and the game boots again from the same save folder.</summary>
+    public static void Restart(string folder, TimeSpan away)
+    {
+        EngineHost.Quit();
+        string path = Path.Combine(folder, GameServer.ServerStub.AccountFileName);
+        JsonNode account = JsonNode.Parse(File.ReadAllText(path));
+        account["LastLogoutUtc"] = ((DateTime)account["LastLogoutUtc"]).Subtract(away);
+        File.WriteAllText(path, account.ToJsonString());
+        GameRun.Boot(folder);
+    }
+
+    /// <summary>The AudioManager's source for sounds (its second AudioSource; the first is music).</summary>
+    public static AudioSource Sounds => AudioManager.Instance.GetComponents<AudioSource>()[1];
+}
