@@ -1,9 +1,5 @@
 // Helpers for the job tests of settings, guide, camera, save, SDK, scene loading, UI parts and
-// sounds: the guide played through, the first task done and claimed, a restart after time away,
-// and the sound source.
-using System;
-using System.IO;
-using System.Text.Json.Nodes;
+// sounds: the guide played through, the first task done and claimed, and the sound source.
 using UnityEngine;
 using Xunit;
 
@@ -58,18 +54,6 @@ static class PlayerSteps
     {
         Assert.True(EngineHost.Click("MainUI(Clone)/Bottom/Right/Btn_people"));
         EngineHost.Wait(0.5f);
-    }
-
-    /// <summary>The app quits, the player stays away that long (the server's logout time moved back),
-    /// and the game boots again from the same save folder.</summary>
-    public static void Restart(string folder, TimeSpan away)
-    {
-        EngineHost.Quit();
-        string path = Path.Combine(folder, GameServer.ServerStub.AccountFileName);
-        JsonNode account = JsonNode.Parse(File.ReadAllText(path));
-        account["LastLogoutUtc"] = ((DateTime)account["LastLogoutUtc"]).Subtract(away);
-        File.WriteAllText(path, account.ToJsonString());
-        GameRun.Boot(folder);
     }
 
     /// <summary>The AudioManager's source for sounds (its second AudioSource; the first is music).</summary>

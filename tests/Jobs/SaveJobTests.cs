@@ -43,7 +43,7 @@ public class SaveJobTests
         Assert.Contains(map, f => f.StartsWith("4/"));
         int clock = Minutes(GameRun.Text("MainUI(Clone)/Top/Left/Image/Text"));
 
-        PlayerSteps.Restart(folder, TimeSpan.FromSeconds(90));
+        JobDriver.Relaunch(folder, TimeSpan.FromSeconds(90));
         player = GameRun.Player;
         Assert.InRange(player.OfflineTime, 90, 92);
         Assert.NotNull(EngineHost.Find("PromptUI/OffLineMoney(Clone)"));

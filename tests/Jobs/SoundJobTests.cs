@@ -12,7 +12,7 @@ public class SoundJobTests
     public void ClickAndRewardSounds_PlayTheirTableClips_AtTheSoundVolume()
     {
         string folder = PlayerSteps.NewPlayerPastGuide();
-        PlayerSteps.Restart(folder, TimeSpan.FromHours(1));
+        JobDriver.Relaunch(folder, TimeSpan.FromHours(1));
         AudioSource sounds = PlayerSteps.Sounds;
         int played = sounds.OneShotCount;
         (string, float) Last() => (sounds.LastOneShot.name, sounds.LastOneShotVolumeScale);
