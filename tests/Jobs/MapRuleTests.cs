@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 using static JobDriver;
 
@@ -111,22 +110,6 @@ public class MapRuleTests
         EngineHost.Wait(1);
         Assert.Equal("Food Counter", GameRun.Text("BuildingPop(Clone)/Bg/BuildingContent/ObjInfo/ObjName"));
         Assert.Equal("875", GameRun.Text(Build + "/NeedMoney"));
-        Assert.Empty(GameRun.Errors);
-    }
-
-    [Fact]
-    public void OfflineHours_CapAtSix_AndTheAdPaysAtLeastDouble()
-    {
-        string folder = PlayerSteps.NewPlayerPastGuide();
-        Relaunch(folder, TimeSpan.FromHours(2));
-        Assert.Equal("Away for 6 h 0 min", GameRun.Text("OffLineMoney(Clone)/Time/Text"));
-        Assert.Equal(1f, GameRun.Node("OffLineMoney(Clone)/Time/Image/TimeRate").GetComponent<Image>().fillAmount);
-        Assert.Equal("420", GameRun.Text("OffLineMoney(Clone)/BG_Money/Money/Text"));
-        long coins = Coins;
-        Assert.True(EngineHost.Click("OffLineMoney(Clone)/BG_Money/Btn_GetAdv"));
-        Assert.Null(EngineHost.Find("OffLineMoney(Clone)"));
-        // The ad pays double; CloseUI then pays the plain share once more (left as it is, see the notes).
-        Assert.True(Coins - coins >= 2 * 420);
         Assert.Empty(GameRun.Errors);
     }
 

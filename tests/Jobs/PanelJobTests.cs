@@ -207,18 +207,25 @@ public class PanelJobTests
     }
 
     [Fact]
-    public void OfflineRevenue_HoursAwayAndRevenue_ContinuePays()
+    public void OfflineRevenue_HoursAwayCapped_ContinuePays_TheAdPaysAtLeastDouble()
     {
         string folder = PlayerSteps.NewPlayerPastGuide();
-        Relaunch(folder, TimeSpan.FromMinutes(35));
-        // 35 minutes away count 3 hours and 5 (ten minutes an hour); 3 of the 6 at most pay 70 each.
-        Assert.Equal("Away for 3 h 5 min", GameRun.Text("OffLineMoney(Clone)/Time/Text"));
-        Assert.Equal(0.5f, GameRun.Node("OffLineMoney(Clone)/Time/Image/TimeRate").GetComponent<Image>().fillAmount);
-        Assert.Equal("210", GameRun.Text("OffLineMoney(Clone)/BG_Money/Money/Text"));
-        long coins = Coins;
-        Assert.True(EngineHost.Click("OffLineMoney(Clone)/Button_continue"));
-        Assert.Equal(coins + 210, Coins);
-        Assert.False(Shown("OffLineMoney(Clone)"));
+        foreach (var (away, hours, fill, revenue, ad) in new[] { (35, "3 h 5 min", 0.5f, 210, false), (120, "6 h 0 min", 1f, 420, true) })
+        {
+            // Ten minutes away count an hour, and 6 hours at most pay 70 each.
+            Relaunch(folder, TimeSpan.FromMinutes(away));
+            Assert.Equal("Away for " + hours, GameRun.Text("OffLineMoney(Clone)/Time/Text"));
+            Assert.Equal(fill, GameRun.Node("OffLineMoney(Clone)/Time/Image/TimeRate").GetComponent<Image>().fillAmount);
+            Assert.Equal(revenue.ToString(), GameRun.Text("OffLineMoney(Clone)/BG_Money/Money/Text"));
+            long coins = Coins;
+            Assert.True(EngineHost.Click(ad ? "OffLineMoney(Clone)/BG_Money/Btn_GetAdv" : "OffLineMoney(Clone)/Button_continue"));
+            Assert.False(Shown("OffLineMoney(Clone)"));
+            // Continue pays the revenue; the ad pays it double, and CloseUI then pays the plain share once more.
+            if (ad)
+                Assert.True(Coins - coins >= 2 * revenue);
+            else
+                Assert.Equal(coins + revenue, Coins);
+        }
         Assert.Empty(GameRun.Errors);
     }
 }
