@@ -1,5 +1,5 @@
 // The map's rules in the running game: queueing at furniture (CBuildingBase), revenue and cost sums
-// (CGameMapManager.CalculationGameRevenue, the buildings' percentages, COfflineRevenue) and task
+// (CGameMapManager.CalculationGameRevenue, the buildings' percentages) and task
 // checks (CGameMapManager.CheckGameTaskState, CPlayerController.CheckTaskState, GetNewTaskID).
 using System;
 using System.Collections.Generic;
