@@ -577,6 +577,10 @@ public class CBuildingUI : CBaseUI
         }
         cFurniture.CurLevel = num;
         CurBuildingLevel += 1f;
+        foreach (KeyValuePair<ArticlePropertyType_Enum, float> item in cFurniture.ArticlePropertyDictionary)
+        {
+            CurBuilding.PropertyDictionary[item.Key] -= item.Value;
+        }
         cFurniture.CalculationProperty();
         CurBuilding.CalculationProperty(cFurniture);
         cFurniture.Create(OutObjectData.ObjectPrefab);

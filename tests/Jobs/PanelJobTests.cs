@@ -40,6 +40,8 @@ public class PanelJobTests
         Assert.Equal("2.00K", GameRun.Text(Build + "/NeedMoney"));
         Building(1).GetFurniture(10100, out CFurniture bed);
         Assert.Equal(2, bed.CurLevel);
+        // The bed's Lv1 (+10) is not counted twice: 70 + 15, as a relaunch computes it.
+        Assert.Equal("85 /h", GameRun.Text(Hud + "Top/Left/Statistics/Text_Statistics"));
 
         // The locker costs 3000: nothing is built and the coin event offers an ad.
         Assert.True(EngineHost.Click(Pop + "BuildLayout/Viewport/Content/Obj4"));
