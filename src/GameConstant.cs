@@ -1,7 +1,7 @@
 /*
  * The game's settings, one shared instance made on first use. Times are in real seconds unless a
  * field says otherwise; the clock runs one game minute per TimeInterval seconds, so a game hour is
- * 60 seconds. ColorDataList holds the UI colours by index; ColorType names the indices that the
+ * 600 seconds. ColorDataList holds the UI colours by index; ColorType names the indices that the
  * build buttons use for "too few coins" and "affordable".
  */
 using System.Collections.Generic;
@@ -26,9 +26,9 @@ public class GameConstant
     }
 
     /// <summary>
-    /// 一游戏分钟的真实秒数
+    /// 一游戏分钟的真实秒数: 10, as COfflineRevenue counts a game hour per 10 real minutes
     /// </summary>
-    public float TimeInterval = 1.0f;
+    public float TimeInterval = 10.0f;
     /// <summary>
     /// 消防车出勤间隔, in game minutes
     /// </summary>

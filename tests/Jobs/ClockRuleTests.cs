@@ -19,24 +19,24 @@ public class ClockRuleTests
         // Saved at 19:55, not away.
         Relaunch(folder, NotAway, 1955);
         Assert.Equal(0, GameRun.Player.OfflineTime);
-        Assert.Matches("^19:5[5-8]$", Clock);
+        Assert.Equal("19:55", Clock);
         // 19h: Meal (17-20) and Truck Check (8-20); the start pass counts as the first one.
         Assert.Equal(new[] { 3, 4 }, Schedule);
         Assert.True(CGameTimeManger.GameTimeManger.FirstScheduleLogicEvent);
-        Assert.True(WaitFor(() => Clock == "20:00", 6));
+        Assert.True(WaitFor(() => Clock == "20:00", 60));
         // 20h: only Rest (20-24), from a normal pass.
         Assert.Equal(new[] { 1 }, Schedule);
         Assert.False(CGameTimeManger.GameTimeManger.FirstScheduleLogicEvent);
 
-        // Saved at 23:30, away 1465 s: a game minute each, 24 h 25 min on, wrapped to the day.
-        Relaunch(folder, TimeSpan.FromSeconds(1465), 2330);
-        Assert.InRange(GameRun.Player.OfflineTime, 1465, 1466);
-        Assert.Matches("^23:5[5-9]$", Clock);
-        Assert.True(WaitFor(() => Clock == "00:00", 6));
+        // Saved at 23:30, away 14650 s: a game minute each 10 s, 24 h 25 min on, wrapped to the day.
+        Relaunch(folder, TimeSpan.FromSeconds(14650), 2330);
+        Assert.InRange(GameRun.Player.OfflineTime, 14650, 14651);
+        Assert.Equal("23:55", Clock);
+        Assert.True(WaitFor(() => Clock == "00:00", 60));
         // 0h: Rest (0-8); an hour 24 would select nothing.
         Assert.Equal(new[] { 1 }, Schedule);
         // The light's hour starts again from 0 (the curve is 0.2 at 0h and 1 at 12h).
-        Assert.True(WaitFor(() => Clock == "00:10", 11));
+        Assert.True(WaitFor(() => Clock == "00:10", 110));
         Assert.Equal(0.2f + 0.8f * (10f / 60f) / 12f, GameRun.Node("Light").GetComponent<Light>().intensity, 3);
         Assert.Empty(GameRun.Errors);
     }

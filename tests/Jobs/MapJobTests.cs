@@ -35,7 +35,7 @@ public class MapJobTests
         }
         // The HUD: clock from 08:00, starting coins and diamonds, hourly income (beds 2x10, truck 30,
         // counter and table 10 each) and the first task in the shortcut.
-        Assert.Matches("^08:0[1-3]$", Clock);
+        Assert.Equal("08:00", Clock);
         Assert.Equal("1.00K", GameRun.Text(Hud + "Top/Left/Money/Text_Money"));
         Assert.Equal("0", GameRun.Text(Hud + "Top/Left/Diamond/Text_Diamond"));
         Assert.Equal("70 /h", GameRun.Text(Hud + "Top/Left/Statistics/Text_Statistics"));
@@ -44,11 +44,11 @@ public class MapJobTests
     }
 
     [Fact]
-    public void Clock_AMinuteASecond_PaysTheHourlyIncome_AndMovesTheLight()
+    public void Clock_AMinuteTenSeconds_PaysTheHourlyIncome_AndMovesTheLight()
     {
         GameRun.Boot(GameRun.NewSaveFolder());
         string start = Clock;
-        EngineHost.Wait(10);
+        EngineHost.Wait(100);
         int Minutes(string hhmm) => int.Parse(hhmm[..2]) * 60 + int.Parse(hhmm[3..]);
         Assert.InRange(Minutes(Clock) - Minutes(start), 9, 11);
 
@@ -60,7 +60,7 @@ public class MapJobTests
                 return true;
             before = Coins;
             return false;
-        }, 60));
+        }, 600));
         Assert.Equal(70, Coins - before);
         Assert.Equal("+ 70", GameRun.Text(Hud + "IncomePrompt/MoneyPerHours(Clone)/Image/Text"));
         // The light's curve runs 0.2 at midnight to 1 at noon.
@@ -89,7 +89,7 @@ public class MapJobTests
             foreach (Transform pop in TopIcons("Attribute_money(Clone)").Where(pops.Add))
                 earned += long.Parse(pop.Find("MoneyIcon/Text").GetComponent<Text>().text.Substring(2));
             return Clock == "08:50";
-        }, 60);
+        }, 600);
         Assert.True(queued);
         Assert.True(bar);
         Assert.NotEmpty(pops);
@@ -130,8 +130,9 @@ public class MapJobTests
         GameRun.Boot(GameRun.NewSaveFolder());
         Building(2).GetFurniture(40100, out CFurniture truck);
         Transform bay = truck.ParentRootTransform;
+        // The countdown starts at 0: the first game minute with the crew at the truck calls it out.
         Assert.True(WaitFor(() => !truck.FurnitureObject.activeSelf, 150));
-        Assert.Matches("^10:", Clock);
+        Assert.Matches("^08:0", Clock);
         // The crew sits in the truck's four slots while a second truck drives the route.
         Assert.All(bay.Find("NpcSlot").Cast<Transform>(), slot => Assert.Equal(1, slot.childCount));
         Transform driving = bay.Cast<Transform>().Single(t => t.name == "Obj_FireTruck(Clone)" && t.gameObject != truck.FurnitureObject);

@@ -54,8 +54,8 @@ public class SaveJobTests
         Assert.NotNull(EngineHost.Find("BuildingRoot/4/Building_Training(Clone)"));
         Assert.Null(EngineHost.Find("BuildingRoot/4/EffectLock/BuildLock"));
         Assert.NotNull(EngineHost.Find("BuildingRoot/5/EffectLock/BuildLock"));
-        // The clock: where it stood, plus a game minute a second away, plus the boot's few seconds.
-        Assert.InRange(Minutes(GameRun.Text("MainUI(Clone)/Top/Left/Image/Text")) - clock, 90, 95);
+        // The clock: where it stood, plus a game minute each 10 s away (9), plus the boot's few seconds.
+        Assert.InRange(Minutes(GameRun.Text("MainUI(Clone)/Top/Left/Image/Text")) - clock, 9, 10);
 
         // Double income: the time left of the ad's half hour, and the ad count.
         Assert.Equal(2, player.PlayerCoinMagnification);
