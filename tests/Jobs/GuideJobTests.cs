@@ -1,5 +1,5 @@
-// Job 13, the tutorial guide: each step of the guide table waits for its click, and only the
-// guide's end saves the guide state, the map and the player.
+// Job 13, the tutorial guide: each step of the guide table waits for its touch on its own target,
+// which lies on top, and only the guide's end saves the guide state, the map and the player.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -9,7 +9,7 @@ namespace Jobs;
 public class GuideJobTests
 {
     [Fact]
-    public void EachStepWaitsForItsClick_AndTheEndSavesGuideMapAndPlayer()
+    public void EachStepWaitsForATouchOnItsTarget_AndTheEndSavesGuideMapAndPlayer()
     {
         GameRun.Boot(GameRun.NewSaveFolder());
         uint id = GameRun.Player.PlayerID;
@@ -20,7 +20,7 @@ public class GuideJobTests
         EngineHost.Wait(10);
         Assert.Equal("Welcome chief! Tap to go on.", GameRun.Text(mask + "/TextDialog/Text"));
         Assert.Null(EngineHost.Find(mask + "/Finger/Up"));
-        Assert.True(EngineHost.Click(mask));
+        Assert.True(EngineHost.Tap(mask));
 
         // Building step: the camera centres the dormitory, the finger points, the tap opens its panel.
         EngineHost.Wait(10);
@@ -31,11 +31,17 @@ public class GuideJobTests
         Assert.True(EngineHost.Tap(PlayerSteps.Dormitory));
         Assert.NotNull(EngineHost.Find("BuildingPop(Clone)"));
 
+        // The panel's close, over the HUD: the touch closes the panel.
+        EngineHost.Wait(10);
+        Assert.True(EngineHost.Tap("BuildingPop(Clone)/Bg_Close"));
+        EngineHost.Wait(1);
+        Assert.Null(EngineHost.Find("BuildingPop(Clone)"));
+
         // UI step: the task button; nothing is saved before it.
         EngineHost.Wait(10);
         Assert.NotNull(EngineHost.Find(mask));
         Assert.All(saves, key => Assert.False(StateStorage.HasKey(key), key));
-        Assert.True(EngineHost.Click(PlayerSteps.TaskButton));
+        Assert.True(EngineHost.Tap(PlayerSteps.TaskButton));
         EngineHost.Wait(1);
         Assert.NotNull(EngineHost.Find("TaskPop(Clone)"));
         Assert.Null(EngineHost.Find(mask));

@@ -17,21 +17,22 @@ static class PlayerSteps
     {
         string folder = GameRun.NewSaveFolder();
         GameRun.Boot(folder);
-        Assert.True(EngineHost.Click(GuideMask));
+        Assert.True(EngineHost.Tap(GuideMask));
         EngineHost.Wait(1.5f);
         FinishGuideFromBuildingStep();
         return folder;
     }
 
-    /// <summary>The guide's building and UI steps, then the building and task panels they opened closed.</summary>
+    /// <summary>The guide's building, panel close and UI steps by touches, then the task panel closed.</summary>
     public static void FinishGuideFromBuildingStep()
     {
         Assert.True(EngineHost.Tap(Dormitory));
         EngineHost.Wait(1.5f);
-        Assert.True(EngineHost.Click(TaskButton));
+        Assert.True(EngineHost.Tap("BuildingPop(Clone)/Bg_Close"));
+        EngineHost.Wait(1.5f);
+        Assert.True(EngineHost.Tap(TaskButton));
         EngineHost.Wait(1);
         Assert.True(EngineHost.Click("TaskPop(Clone)/TaskBG"));
-        Assert.True(EngineHost.Click("BuildingPop(Clone)/Bg_Close"));
         EngineHost.Wait(1);
         Assert.Null(EngineHost.Find(GuideMask));
     }
