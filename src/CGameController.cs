@@ -114,11 +114,12 @@ public class CGameController
     }
 
     /// <summary>
-    /// 保存游戏并登出: the local saves, then the map record in the form ReadMapData reads.
+    /// 保存游戏并登出: the local saves, then the map record in the form ReadMapData reads; nothing
+    /// before the map is set up, so the server keeps its record.
     /// </summary>
     public void SaveGame()
     {
-        if (Server == null)
+        if (Server == null || CGameMapManager.GetInstance().CurMapData == null)
         {
             return;
         }

@@ -1,5 +1,5 @@
 // Job 17, scene loading: the loading bar on the prompt layer fills over the frames the map scene
-// loads, and goes once the map is active and built.
+// loads, and goes once the map is active and built; a quit while it is up leaves a save that starts.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -28,6 +28,22 @@ public class SceneLoadJobTests
 
         EngineHost.Step(2);
         Assert.Null(GameMain.PromptUIPointTransform.Find("Loading(Clone)"));
+        Assert.NotNull(EngineHost.Find(PlayerSteps.Dormitory));
+        Assert.NotNull(EngineHost.Find("MainUI(Clone)"));
+        Assert.Empty(GameRun.Errors);
+    }
+
+    [Fact]
+    public void AQuitWhileTheBarIsUp_TheNextStartReachesTheMap()
+    {
+        string folder = GameRun.NewSaveFolder();
+        GameRun.Reset(folder);
+        EngineHost.LoadBootScene("Boot");
+        EngineHost.Wait(0.2f);
+        Assert.NotNull(EngineHost.Find("PromptUI/Loading(Clone)"));
+        EngineHost.Quit();
+
+        GameRun.Boot(folder);
         Assert.NotNull(EngineHost.Find(PlayerSteps.Dormitory));
         Assert.NotNull(EngineHost.Find("MainUI(Clone)"));
         Assert.Empty(GameRun.Errors);
