@@ -8,6 +8,7 @@
  *   tap PATH       a touch on the screen point over a scene object (a building, a lock icon)
  *   drag DX DY     a one-finger drag over the map
  *   pinch DELTA    two fingers apart (zoom in) or together (zoom out)
+ *   network off|on the device's network: not reachable, or reachable by local area network
  *   show [PATH]    each active node under the canvas (or PATH) with its text, fill and colour,
  *                  then the player's coins, diamonds and the game time
  *   quit           the app quits, so the game saves (also done at the end of the commands)
@@ -71,6 +72,9 @@ static class Program
                 break;
             case "pinch":
                 EngineHost.Pinch(Number(rest));
+                break;
+            case "network":
+                EngineHost.InternetReachability = rest == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
                 break;
             case "show":
                 Show(rest.Length > 0 ? rest : "Canvas_AlwaysUI");
