@@ -251,9 +251,9 @@ public class CBuildingBase
         Furniture = null;
         if (CurWorkerPlayerDictionary.ContainsKey(PlayerID))
         {
-            GetFurniture(CurWorkerPlayerDictionary[PlayerID], out Furniture);
+            return GetFurniture(CurWorkerPlayerDictionary[PlayerID], out Furniture);
         }
-        return true;
+        return false;
     }
 
     /// <summary>

@@ -1,6 +1,6 @@
 /*
  * Keeps one shared instance holding two spawn-point lists and a map from building ID to target
- * transform. RegisterSpawnPontTransformList fills the lists from the scene, so it must run before
+ * transform. RegisterSpawnPontTransformList refills the lists from the scene, so it must run before
  * GetRandSpawnPointTransform, which otherwise returns null. Building targets are registered,
  * replaced or removed by ID, and RegisterPlayerBuildingPathNavMeshAgent sends an agent to the
  * registered target. Unknown IDs and null agents are ignored.
@@ -68,8 +68,9 @@ public class CBuildingPathManager
     {
         // Throws if no active object named BuildingRoot exists in the scene.
         var building_root = GameObject.Find("BuildingRoot").transform;
-        // Only direct children are added, and each call appends to the lists without clearing
-        // them.
+        // Only direct children are added; each call first drops the points of the map before.
+        SpawnPointTransformList.Clear();
+        SpawnPointInsideMapTransformList.Clear();
         foreach (Transform tr in building_root.Find("BornPoint"))
         {
             SpawnPointTransformList.Add(tr);

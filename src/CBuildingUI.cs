@@ -50,7 +50,7 @@ public class CBuildingUI : CBaseUI
 
     private GameObject CurPreCreatedObject;
 
-    private List<Material> CurPreCreatedMaterialList = new List<Material>();
+    private List<Material[]> CurPreCreatedMaterialList = new List<Material[]>();
 
     private ToggleGroup BuildToggleGroup;
 
@@ -202,7 +202,7 @@ public class CBuildingUI : CBaseUI
                 MeshRenderer[] componentsInChildren = CurPreCreatedObject.GetComponentsInChildren<MeshRenderer>();
                 for (int i = 0; i < componentsInChildren.Length; i++)
                 {
-                    componentsInChildren[i].materials = CurPreCreatedMaterialList.ToArray();
+                    componentsInChildren[i].materials = CurPreCreatedMaterialList[i];
                 }
             }
             CurPreCreatedMaterialList.Clear();
@@ -224,10 +224,7 @@ public class CBuildingUI : CBaseUI
         MeshRenderer[] componentsInChildren2 = CurPreCreatedObject.GetComponentsInChildren<MeshRenderer>();
         foreach (MeshRenderer meshRenderer in componentsInChildren2)
         {
-            if (CurPreCreatedMaterialList.Count == 0)
-            {
-                CurPreCreatedMaterialList.AddRange(meshRenderer.materials);
-            }
+            CurPreCreatedMaterialList.Add(meshRenderer.materials);
             Material[] array = new Material[meshRenderer.materials.Length];
             for (int j = 0; j < meshRenderer.materials.Length; j++)
             {

@@ -180,7 +180,7 @@ public class CFireman : CPlayerBase
     {
         Transform TriggerPointDad = CurInteractiveFurniture.ParentRootTransform.Find("TriggerPoint");
         if (TriggerPointDad.childCount > 0) {
-            Transform Result = TriggerPointDad.GetChild(CurInteractiveFurniture.InteractivePalyerIDSet.Count - 1);
+            Transform Result = CurInteractiveFurniture.InteractivePalyerIDSet.Count <= TriggerPointDad.childCount ? TriggerPointDad.GetChild(CurInteractiveFurniture.InteractivePalyerIDSet.Count - 1) : null;
             if (Result == null)
             {
                 Result = TriggerPointDad.GetChild(0);

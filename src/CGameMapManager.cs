@@ -244,7 +244,7 @@ public class CGameMapManager
                                                            as GameObject;
             CurSmokeObject.SetActive(false);
         }
-        return false;
+        return true;
     }
 
     /// <summary>

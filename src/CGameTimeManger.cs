@@ -141,14 +141,14 @@ public class CGameTimeManger
     /// </summary>
     float CurFireTruckAttendanceTime;
     /// <summary>
-    /// Set-only; each assignment replaces the listener, which is called each time the fire truck
-    /// countdown runs out.
+    /// Set-only; each assignment adds a listener (one per garage), all called each time the fire
+    /// truck countdown runs out.
     /// </summary>
     public UnityAction FireTruckAttendanceAction
     {
         set
         {
-            CurFireTruckAttendanceAction = value;
+            CurFireTruckAttendanceAction += value;
         }
     }
 

@@ -247,7 +247,7 @@ public class CLocalPlayerData
         }
 
         string sLocalTaskKey = string.Format("{0}Taks{1}",PlayerID,PlayerCurMapID);
-        if(!StateStorage.HasKey(sLocalTaskKey))
+        if(!StateStorage.HasKey(sLocalTaskKey) && CurMapData.vCurTaskId.Count > 0)
         {
             CurTaskIdList.AddRange(CurMapData.vCurTaskId);
             nCurMaxTaskID = (ushort)(CurTaskIdList.Max()+1);
@@ -346,6 +346,7 @@ public class CLocalPlayerData
             if (!CGameDataMgr.Instance.MapDataMgr.GetMapData(nCurMapId, out mapData))
             {
                 Debug.LogError(string.Format("当前地图{0}任务初始化失败", nCurMapId));
+                return;
             }
             nCurMaxTaskID = (ushort)(mapData.TaskStartID);
         }

@@ -101,7 +101,7 @@ public class CMainUI : CBaseUI
 
 		// 初始化随机事件提示
 		InitRandomEventTimer();
-		RandomEventBtnPosX = RootMainUI.transform.Find("EventRight/EventBtn").position.x;
+		RandomEventBtnPosX = RootMainUI.transform.Find("EventRight/EventBtn").localPosition.x;
 
         // 初始化广告次数与双倍时间
         uint uiPlayerID = CGameController.GetInstance().GetPlayerID();

@@ -123,6 +123,7 @@ public class COfflineRevenue : CBaseUI
         PlayerData.ChangePlayerCoin(CurOfflineGameRevenue);
 
         PlayerData.PlayerCoinMagnification = PlayerCoinMagnification;
+        CurOfflineGameRevenue = 0;
 
         AudioManager.Instance.PlaySound(1001u);
 

@@ -26,7 +26,7 @@ public class COhayooSDK
     AbsMediationRewardVideoAd _mediationRewardVideoAd;
     /// <summary>
     /// Set only by a successful ShowRewardVideoAd and invoked by the playback callbacks, with true
-    /// for a completed video and false for a close or playback error.
+    /// for a completed video (then cleared) and false for a close or playback error.
     /// </summary>
     private Action<bool> PlayRewardADResultCallback;
     /// <summary>
@@ -155,8 +155,8 @@ public class COhayooSDK
         // handlers instead of adding more.
         AbsMediationAdService.Mediation_RewardVideoAd_OnError = (int code, string message) =>
         {
-            // An error clears the loading flag but leaves the ad null, so ShowRewardVideoAd
-            // refuses to play until another load succeeds.
+            // An error clears the loading flag but leaves the ad null, so the next ShowRewardVideoAd
+            // asks for another load and refuses to play until one succeeds.
             isLoadingAd = false;
             string print_msg = "OnRewardVideoAdError-- code : " + code + "--message : " + message;
         };
@@ -178,6 +178,7 @@ public class COhayooSDK
         LGMediationRewardVideoAdDTO mediationRewardVideoAdDTO = new LGMediationRewardVideoAdDTO();
         // 广告ID
         mediationRewardVideoAdDTO.android_AdId = AndRewardVideoId;
+        mediationRewardVideoAdDTO.ios_AdId = IOSRewardVideoId;
         // 横屏1，竖屏2
         mediationRewardVideoAdDTO.videoPlayOrientation = 1;
         // 是否渲染广告
@@ -212,10 +213,14 @@ public class COhayooSDK
             return false;
         }
         // Null before the first load finishes, after a load error and after every release; this
-        // case only logs and shows nothing to the player.
+        // case shows nothing to the player and, once the ad service is up, asks for a new ad.
         if (_mediationRewardVideoAd == null)
         {
             Log.E("请先加载广告");
+            if (_mediationAdService != null)
+            {
+                LoadRewardAd();
+            }
             return false;
         }
 
@@ -265,7 +270,7 @@ public class COhayooSDK
         PrintD("onRewardedAdClosed");
         // The ad is released and the next load started before the caller's callback runs.
         ReleaseAdObject();
-        PlayRewardADResultCallback( false );
+        PlayRewardADResultCallback?.Invoke(false);
     }
     /// <summary>
     /// 开发者需要进行奖励发放，广告已达到有效激励条件
@@ -275,6 +280,8 @@ public class COhayooSDK
         PrintD("onVideoComplete");
         ReleaseAdObject();
         PlayRewardADResultCallback(true);
+        // The close that follows a completed video reports nothing more.
+        PlayRewardADResultCallback = null;
     }
 
     /// <summary>

@@ -292,7 +292,7 @@ public class CPlayerBase
             else
             {
                 if(tHour >= StartTime || tHour < EndTime){
-                     tCurrentRunTime = 24 - StartTime + (EndTime - tHour);
+                     tCurrentRunTime = (24 + EndTime - tHour) % 24;
                     break;
                 }
             }

@@ -70,9 +70,9 @@ public class CPlayerController
     {
         float y = GameMain.MainCamera.position.y;
         // Steps back from the target along the camera's view direction by a distance computed from
-        // the current height, adds the shared offset, then restores the height so only X and Z
-        // change.
-        TargetPostion = y / Mathf.Cos(y * Mathf.Deg2Rad) * (-GameMain.MainCamera.forward) + TargetPostion + GameConstant.GetInstance.CameraOffset;
+        // the current height and the camera's pitch, adds the shared offset, then restores the
+        // height so only X and Z change.
+        TargetPostion = y / Mathf.Sin(GameMain.MainCamera.eulerAngles.x * Mathf.Deg2Rad) * (-GameMain.MainCamera.forward) + TargetPostion + GameConstant.GetInstance.CameraOffset;
         TargetPostion.y = y;
         CPlayerTopUI PlayerTopUI = CGameUIManager.GetInstance().GetGameUIObject(GameUIEnum.PlayerTopUI) as CPlayerTopUI;
         // A 0.3 second tween; OnUpdate repositions the top UI on every tween frame so it follows

@@ -197,7 +197,7 @@ public class CEventUI : CBaseUI
                 InitEventUIInfo();
                 EventTransform.DOLocalMoveY(0, 0.5f).SetEase(Ease.InOutBack).OnComplete(() =>
                 {
-                    UIAnimationState = false;
+                    UIAnimationState = true;
                 });
                 RootMainUI.transform.SetAsLastSibling();
             }

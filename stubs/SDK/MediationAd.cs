@@ -1,7 +1,7 @@
 // Stand-in for the LightGame SDK's ad mediation (ByteDance.Union: AbsMediationAdService,
 // AbsMediationRewardVideoAd, LGMediationRewardVideoAdDTO). No network and no ad content: a reward video
-// load always succeeds on a later frame, and showing the video plays it through at once. Not the real
-// SDK.
+// load answers on a later frame, failing while the device is offline then, and showing the video plays
+// it through at once. Not the real SDK.
 using System;
 using UnityEngine;
 
@@ -11,6 +11,7 @@ namespace ByteDance.Union
     public class LGMediationRewardVideoAdDTO
     {
         public string android_AdId;
+        public string ios_AdId;
         /// <summary>1 landscape, 2 portrait.</summary>
         public int videoPlayOrientation;
         public bool isExpressAd;
@@ -38,6 +39,8 @@ namespace ByteDance.Union
     {
         /// <summary>The error code for a request without an ad ID.</summary>
         internal const int NoAdIdCode = 40001;
+        /// <summary>The error code for a load answered while the device is offline.</summary>
+        internal const int NoNetworkCode = 40002;
 
         public override void LoadRewardVideoAd(LGMediationRewardVideoAdDTO request)
         {
@@ -49,6 +52,13 @@ namespace ByteDance.Union
                     Action<int, string> error = Mediation_RewardVideoAd_OnError;
                     if (error != null)
                         error(NoAdIdCode, "reward video request without an ad ID");
+                    return;
+                }
+                if (Application.internetReachability == NetworkReachability.NotReachable)
+                {
+                    Action<int, string> error = Mediation_RewardVideoAd_OnError;
+                    if (error != null)
+                        error(NoNetworkCode, "reward video load without a network");
                     return;
                 }
 

@@ -187,6 +187,8 @@ public class PanelJobTests
         // A random-type event: the kitten pays 3 hours of income, the tour 5 diamonds.
         string title = GameRun.Text("EventPop(Clone)/View/Title/TitleName");
         Assert.Contains(title, new[] { "Kitten Rescue", "Station Tour" });
+        // Slid in, the panel is ready for a guide step.
+        Assert.True(CGameUIManager.GetInstance().GetGameUIObject(GameUIEnum.EventUI).GameUIAnimationState);
         bool kitten = title == "Kitten Rescue";
         Assert.Equal(kitten ? "210" : "5", GameRun.Text("EventPop(Clone)/View/Money/Text_Money"));
         long coins = Coins;
@@ -195,7 +197,7 @@ public class PanelJobTests
         Assert.Equal(kitten ? (210L, diamonds) : (0L, diamonds + 5), (Coins - coins, GameRun.Player.PlayerDiamond));
         EngineHost.Wait(1);
         Assert.False(Shown("EventPop(Clone)"));
-        Assert.True(button.localPosition.x >= hidden, "the button slid out");
+        Assert.Equal(hidden, button.localPosition.x);
 
         // The timer starts again: the next event, closed with No.
         Assert.True(WaitFor(() => button.localPosition.x == 0, 121));
@@ -209,7 +211,7 @@ public class PanelJobTests
     }
 
     [Fact]
-    public void OfflineRevenue_HoursAwayCapped_ContinuePays_TheAdPaysAtLeastDouble()
+    public void OfflineRevenue_HoursAwayCapped_ContinuePays_TheAdPaysDouble()
     {
         string folder = PlayerSteps.NewPlayerPastGuide();
         foreach (var (away, hours, fill, revenue, ad) in new[] { (35, "3 h 5 min", 0.5f, 210, false), (120, "6 h 0 min", 1f, 420, true) })
@@ -222,11 +224,8 @@ public class PanelJobTests
             long coins = Coins;
             Assert.True(EngineHost.Click(ad ? "OffLineMoney(Clone)/BG_Money/Btn_GetAdv" : "OffLineMoney(Clone)/Button_continue"));
             Assert.False(Shown("OffLineMoney(Clone)"));
-            // Continue pays the revenue; the ad pays it double, and CloseUI then pays the plain share once more.
-            if (ad)
-                Assert.True(Coins - coins >= 2 * revenue);
-            else
-                Assert.Equal(coins + revenue, Coins);
+            // Continue pays the revenue; the ad pays it double.
+            Assert.Equal(coins + (ad ? 2 : 1) * revenue, Coins);
         }
         Assert.Empty(GameRun.Errors);
     }

@@ -65,4 +65,23 @@ public class SaveJobTests
         Assert.Equal("1/5", GameRun.Text(PlayerSteps.AdCount));
         Assert.Empty(GameRun.Errors);
     }
+
+    [Fact]
+    public void AServerMapRecordWithNoTasks_StartsWithTheMapsFirstTasks()
+    {
+        string folder = GameRun.NewSaveFolder();
+        var server = new GameServer.ServerStub(folder);
+        server.Login();
+        // Map 1, no tasks, no buildings.
+        var record = new USocket.Messages.UMessage();
+        record.WriteByte(1);
+        record.WriteByte(0);
+        record.WriteByte(0);
+        server.SaveMap(record);
+
+        GameRun.Boot(folder);
+        Assert.Equal(new ushort[] { 1, 2, 3 }, GameRun.Player.TaskIdList);
+        Assert.NotNull(EngineHost.Find(PlayerSteps.Dormitory));
+        Assert.Empty(GameRun.Errors);
+    }
 }

@@ -1,6 +1,8 @@
 // Job 16, the SDK: init and the first reward video load at start, the login and task reports,
-// a reward video shown for the double income, and with no network a roll text and no ad.
+// a reward video shown for the double income and reporting once, with no network a roll text and
+// no ad, and a load that failed offline asked for again.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -31,6 +33,11 @@ public class SdkJobTests
             Assert.Contains("[LightGameSDK] reward video shown", log.ToString());
             Assert.Contains("[LightGameSDK] reward video load requested", log.ToString());
             Assert.Equal("1/5", GameRun.Text(PlayerSteps.AdCount));
+            // A video watched to the end reports once, with true, whatever the close after it.
+            EngineHost.Step();
+            var results = new List<bool>();
+            Assert.True(COhayooSDK.Inst.ShowRewardVideoAd(results.Add));
+            Assert.Equal(new[] { true }, results);
 
             EngineHost.InternetReachability = NetworkReachability.NotReachable;
             log.GetStringBuilder().Clear();
@@ -41,11 +48,16 @@ public class SdkJobTests
             EngineHost.Wait(2);
             Assert.Null(EngineHost.Find("PromptUI/RollText(Clone)"));
 
-            // The network back, the ad loaded after the last one plays.
+            // The network back: the load asked for while it was off failed, so a tap asks again
+            // and, the ad loaded, the next tap plays it.
             EngineHost.InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Assert.True(EngineHost.Click(PlayerSteps.AdButton));
+            Assert.Equal("1/5", GameRun.Text(PlayerSteps.AdCount));
+            EngineHost.Step();
+            Assert.True(EngineHost.Click(PlayerSteps.AdButton));
             Assert.Equal("2/5", GameRun.Text(PlayerSteps.AdCount));
-            Assert.Empty(GameRun.Errors);
+            // The one error: the tap that found no ad.
+            Assert.Equal(new[] { "[LightGameSDK] 请先加载广告" }, GameRun.Errors);
         }
         finally
         {
