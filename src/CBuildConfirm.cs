@@ -63,6 +63,7 @@ public class CBuildConfirm : CBaseUI
     //رմUI
     public override void CloseUI()
     {
+        UIAnimationState = false;
         //ŵЧ
         MoveBgTransform.DOLocalMoveY(MoveFormYValue, .1f).OnComplete(() =>
         {
@@ -120,7 +121,7 @@ public class CBuildConfirm : CBaseUI
     //둫
     private void OnBuildBuildingEvent(GameEventTriggerType eventtype, object message, PointerEventData eventData)
     {
-        if (eventtype != GameEventTriggerType.PointerClick)
+        if (eventtype != GameEventTriggerType.PointerClick || !UIAnimationState)
         {
             return;
         }

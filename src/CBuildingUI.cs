@@ -488,6 +488,8 @@ public class CBuildingUI : CBaseUI
             MainCamera.DOOrthoSize(GameConstant.GetInstance.FovMinValue, GameConstant.GetInstance.FovTime).OnUpdate(delegate
             {
                 PlayerTopUI.RefreshPlayerTopUIPostion();
+            }).OnComplete(delegate
+            {
                 if (TimeState == 1)
                 {
                     UIAnimationState = true;

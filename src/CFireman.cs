@@ -268,6 +268,8 @@ public class CFireman : CPlayerBase
                         CObjectData CurIntaeractiveObject = null;
                         if (!CGameDataMgr.Instance.ObjectDataMgr.GetObjectData(CurInteractiveFurniture.ID / 100, CurInteractiveFurniture.CurLevel, out CurIntaeractiveObject))
                         {
+                            CurInteractiveFurniture.InteractivePalyerIDSet.Remove(PlayerData.PlayerID);
+                            PlayerNavMeshAgent.enabled = true;
                             continue;
                         }
                         // 启动动作

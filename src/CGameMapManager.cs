@@ -165,7 +165,7 @@ public class CGameMapManager
                 LockEffectObj.transform.SetParent(CurBuildingTransfrom.Find("EffectLock"), false);
             }
         }
-        return false;
+        return true;
     }
 
     /// <summary>

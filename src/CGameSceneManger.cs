@@ -193,6 +193,8 @@ public class CGameSceneManger
             LoadingProgressUI.transform.SetParent(GameMain.PromptUIPointTransform, false);
         }
         LoadingProgressUI.SetActive(true);
+        // Each load's bar starts empty, whatever the last load left.
+        fAsyncLoadProgress = 0f;
     }
 
     /// <summary>

@@ -540,6 +540,14 @@ public class CMainUI : CBaseUI
         base.DestoryUI();
 
 		CGameTimeManger.GameTimeManger.RemoveListenerUpdateTimeEvent(RefreshGameTimeText);
+        if (RandomEventTimer != null)
+        {
+            RandomEventTimer.SetDeleteFlag(true);
+        }
+        if (CurPersecondCall != null)
+        {
+            CurPersecondCall.SetDeleteFlag(true);
+        }
     }
 
 	#region 带操作的事件

@@ -204,6 +204,8 @@ public class CPlayerManager
             item.Value.DestoryPlayer();
         }
 
+        AliveDictionary.Clear();
+        DeathDictionary.Clear();
         SpawnPlayeDictionary.Clear();
     }
 }

@@ -28,6 +28,7 @@ public class XButton : Button
 
     protected override void Awake()
     {
+        base.Awake();
         // An existing CanvasGroup is not stored here; the setters fetch it later when group is
         // null.
         if (!gameObject.GetComponent<CanvasGroup>()) {

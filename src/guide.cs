@@ -173,7 +173,7 @@ public class CEventUI : CBaseUI
         if (CurEventData.RewardType == EventReward_Type.EventReward_Coin)
         {
             IconImage.sprite = CurUIAssetBundle.LoadAsset<Sprite>("Money_2");
-            RewardValue = (long)CurEventData.RewardParam * TotalRevenues * CPlayerController.GetInstance().PlayerData.PlayerCoinMagnification;
+            RewardValue = (long)(TotalRevenues * CurEventData.RewardParam) * CPlayerController.GetInstance().PlayerData.PlayerCoinMagnification;
         }
         else
         {
@@ -579,11 +579,11 @@ public class CGuideUI : CBaseUI
                 GameObject.DestroyImmediate(CurPointEvent);
             }
 
-            CurGameUI = null;
             if (CurUIEnum >= 0 && CurGameUI != null && CurUIEnum != CurGuideData.UIEnum && CurGameUI.IsActiveState())
             {
                 CurGameUI.CloseUI();
             }
+            CurGameUI = null;
 
             //设为不可点击
             CurGuide.RaycastEnable = true;
