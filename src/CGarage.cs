@@ -156,7 +156,7 @@ public class CGarage : CBuildingBase
             FireTruckDictionary[CurFurnitureID].AddRange(CurPlayerIDList.GetRange(0, 4));
         }
         // 警求人数小于4个不予出勤
-        if ((FireTruckDictionary[CurFurnitureID].Count < 4 || FireTruckDictionary[CurFurnitureID].FindAll((uint Value) => { CPlayerBase Player = null; return CPlayerManager.GetInstance().GetPlayer(Value, out Player); }).Count < FireTruckDictionary[CurFurnitureID].Count))
+        if (FireTruckDictionary[CurFurnitureID].Count < 4 || FireTruckDictionary[CurFurnitureID].FindAll((uint Value) => { CPlayerBase Player = null; return CPlayerManager.GetInstance().GetPlayer(Value, out Player); }).Count < FireTruckDictionary[CurFurnitureID].Count)
         {
             FireTruckDictionary[CurFurnitureID].Clear();
             return;

@@ -49,16 +49,12 @@ namespace ByteDance.Union
             {
                 if (request == null || string.IsNullOrEmpty(request.android_AdId))
                 {
-                    Action<int, string> error = Mediation_RewardVideoAd_OnError;
-                    if (error != null)
-                        error(NoAdIdCode, "reward video request without an ad ID");
+                    Mediation_RewardVideoAd_OnError?.Invoke(NoAdIdCode, "reward video request without an ad ID");
                     return;
                 }
                 if (Application.internetReachability == NetworkReachability.NotReachable)
                 {
-                    Action<int, string> error = Mediation_RewardVideoAd_OnError;
-                    if (error != null)
-                        error(NoNetworkCode, "reward video load without a network");
+                    Mediation_RewardVideoAd_OnError?.Invoke(NoNetworkCode, "reward video load without a network");
                     return;
                 }
 
