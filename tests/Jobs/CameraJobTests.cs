@@ -1,4 +1,4 @@
-// Job 14, the camera: after the guide a drag pans the main camera within the map's CamBox and a
+// The camera: after the guide a drag pans the main camera within the map's CamBox and a
 // pinch zooms it within GameConstant's limits; during the guide both are ignored.
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Job 13, the tutorial guide: each step of the guide table waits for its touch on its own target,
+// The tutorial guide: each step of the guide table waits for its touch on its own target,
 // which lies on top, and only the guide's end saves the guide state, the map and the player.
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,5 @@
-// Helpers for the job tests 1-11 and their rule tests: waiting for what the player would see, the
-// HUD's numbers, and a relaunch after time away (optionally with the saved game clock set).
+// Helpers for the map and panel job tests and their rule tests: waiting for what the player would
+// see, the HUD's numbers, and a relaunch after time away (optionally with the saved game clock set).
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Jobs 1-5 of DESIGN §6, each from the boot scene as the host starts it: start, game clock, daily
+// The map's jobs, each from the boot scene as the host starts it: start, game clock, daily
 // schedule, talk bubbles and the fire truck call-out.
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// Jobs 6-11 of DESIGN §6, played by a player past the guide: the building panel, the build confirm,
+// The panels' jobs, played by a player past the guide: the building panel, the build confirm,
 // tasks, double income, random events and offline revenue.
 using System;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Job 15, save and restore: what the player earned and built survives a quit and a new start,
+// Save and restore: what the player earned and built survives a quit and a new start,
 // and the time away is the server's offline seconds, added to the game clock.
 using System;
 using System.Collections.Generic;

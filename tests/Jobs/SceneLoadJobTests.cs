@@ -1,4 +1,4 @@
-// Job 17, scene loading: the loading bar on the prompt layer fills over the frames the map scene
+// Scene loading: the loading bar on the prompt layer fills over the frames the map scene
 // loads, and goes once the map is active and built; a quit while it is up leaves a save that starts.
 using System.Collections.Generic;
 using System.Linq;

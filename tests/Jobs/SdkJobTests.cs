@@ -1,4 +1,4 @@
-// Job 16, the SDK: init and the first reward video load at start, the login and task reports,
+// The SDK: init and the first reward video load at start, the login and task reports,
 // a reward video shown for the double income and reporting once, with no network a roll text and
 // no ad, and a load that failed offline asked for again.
 using System;

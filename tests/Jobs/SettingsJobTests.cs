@@ -1,4 +1,4 @@
-// Job 12, settings: the pop-up's music and sound toggles start from the volumes and switch them.
+// Settings: the pop-up's music and sound toggles start from the volumes and switch them.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;

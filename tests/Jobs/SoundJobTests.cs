@@ -1,4 +1,4 @@
-// Job 22, sounds: each sound is the clip the audio table names for its ID, played once on the
+// Sounds: each sound is the clip the audio table names for its ID, played once on the
 // sound source at the settings' sound volume.
 using System;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Job 20, UI parts as the running game uses them: the guide screen's RectGuide and CircleGuide
+// UI parts as the running game uses them: the guide screen's RectGuide and CircleGuide
 // spotlights over its dialog and over the building, and XPointEvent's long press on a HUD button.
 // XButton, MyUIGradient and EffectCamera have no screen in the game: tests/Rules stands for them.
 using System.Collections.Generic;
