@@ -76,16 +76,16 @@ public class CBuildingUI : CBaseUI
             return;
         }
         CurBuildingDictionary.Clear();
-        List<int> list = new List<int>(CurBuildingData.DefaultObjectIDList);
-        list.AddRange(CurBuildingData.ObjectIDList);
-        MaxBuildingLevel = (CurBuildingLevel = 0f);
-        int num = -1;
-        int num2 = 0;
+        List<int> FurnitureIDList = new List<int>(CurBuildingData.DefaultObjectIDList);
+        FurnitureIDList.AddRange(CurBuildingData.ObjectIDList);
+        MaxBuildingLevel = CurBuildingLevel = 0f;
+        int SelectFurnitureID = -1;
+        int ItemIndex = 0;
         Toggle toggle = null;
         GameObject gameObject = null;
         CObjectDataMgr objectDataMgr = CGameDataMgr.Instance.ObjectDataMgr;
         AssetBundle assetBundle = AssetBundleManager.GetAssetBundle(GameDefine.UIAssetBundle);
-        foreach (int item in list)
+        foreach (int item in FurnitureIDList)
         {
             if (CurBuildingDictionary.ContainsKey(item))
             {
@@ -97,25 +97,25 @@ public class CBuildingUI : CBaseUI
             {
                 continue;
             }
-            int num3 = OutFurniture.CurLevel;
-            if (num3 == 0)
+            int NextLevel = OutFurniture.CurLevel;
+            if (NextLevel == 0)
             {
-                num3 = 1;
+                NextLevel = 1;
             }
             else
             {
-                num3 = Mathf.Clamp(num3 + 1, num3, OutFurniture.MaxLevel);
+                NextLevel = Mathf.Clamp(NextLevel + 1, NextLevel, OutFurniture.MaxLevel);
             }
             CObjectData OutObjectData = null;
-            if (!objectDataMgr.GetObjectData(item / 100, num3, out OutObjectData))
+            if (!objectDataMgr.GetObjectData(item / 100, NextLevel, out OutObjectData))
             {
                 DebugLog.LogError($"\u7269\u54c1\u5bf9\u8c61ID ={item}\u6570\u636e\u8868\u67e5\u627e\u4e0d\u5230!!!");
                 continue;
             }
-            if (num2 < BuildingObjectParentPoint.childCount)
+            if (ItemIndex < BuildingObjectParentPoint.childCount)
             {
-                gameObject = BuildingObjectParentPoint.GetChild(num2).gameObject;
-                gameObject.SetActive(value: true);
+                gameObject = BuildingObjectParentPoint.GetChild(ItemIndex).gameObject;
+                gameObject.SetActive(true);
                 toggle = gameObject.GetComponent<Toggle>();
                 toggle.onValueChanged.RemoveAllListeners();
             }
@@ -126,34 +126,32 @@ public class CBuildingUI : CBaseUI
                 toggle = gameObject.GetComponent<Toggle>();
                 toggle.group = BuildToggleGroup;
             }
-            CurBuildMoney = OutObjectData.Money;
-            CurBuildMoney = (long)((float)CurBuildMoney * (1f + CGameMapManager.GetInstance().CurMapData.CostRate + CurBuilding.GetBuildingUpgradeCostPercentage()));
+            CurBuildMoney = (long)(OutObjectData.Money * (1f + CGameMapManager.GetInstance().CurMapData.CostRate + CurBuilding.GetBuildingUpgradeCostPercentage()));
             MaxBuildingLevel += OutFurniture.MaxLevel;
             CurBuildingLevel += OutFurniture.CurLevel;
             RefreshFurnitureUI(gameObject, OutFurniture, CurBuildMoney);
             Image IconImage = gameObject.transform.Find("ObjIcon").GetComponent<Image>();
             IconImage.sprite = assetBundle.LoadAsset<Sprite>(OutObjectData.IconPrefab);
-            int buildID = item;
             toggle.onValueChanged.AddListener(delegate (bool ActiveState)
             {
                 if (ActiveState)
                 {
-                    OnBuildingIconClickEvent(buildID);
+                    OnBuildingIconClickEvent(item);
                     IconImage.color = GameConstant.GetInstance.ColorDataList[0].color;
                 }
                 else
                 {
-                    IconImage.color = (OutFurniture.IsExistState() ? GameConstant.GetInstance.ColorDataList[6].color : GameConstant.GetInstance.ColorDataList[1].color);
+                    IconImage.color = (OutFurniture.IsUnbuiltState() ? GameConstant.GetInstance.ColorDataList[6].color : GameConstant.GetInstance.ColorDataList[1].color);
                 }
                 XPointEvent.ExcuteCallBackState = true;
             });
             CurBuildingDictionary.Add(item, gameObject);
             if (CurTaskData == null)
             {
-                toggle.isOn = (num < 0);
-                if (num < 0)
+                toggle.isOn = SelectFurnitureID < 0;
+                if (SelectFurnitureID < 0)
                 {
-                    num = item;
+                    SelectFurnitureID = item;
                 }
             }
             else
@@ -161,31 +159,31 @@ public class CBuildingUI : CBaseUI
                 toggle.isOn = false;
                 if (CurTaskData.ObjectID == OutObjectData.ID && OutFurniture.CurLevel < CurTaskData.ObjectParam)
                 {
-                    num = item;
+                    SelectFurnitureID = item;
                     toggle.isOn = true;
                 }
             }
-            gameObject.transform.SetSiblingIndex(num2);
-            num2++;
+            gameObject.transform.SetSiblingIndex(ItemIndex);
+            ItemIndex++;
         }
-        while (num2 < BuildingObjectParentPoint.childCount)
+        while (ItemIndex < BuildingObjectParentPoint.childCount)
         {
-            BuildingObjectParentPoint.GetChild(num2++).gameObject.SetActive(value: false);
+            BuildingObjectParentPoint.GetChild(ItemIndex++).gameObject.SetActive(false);
         }
         if (MaxBuildingLevel == 0f)
         {
             MaxBuildingLevel = 1f;
         }
         RefreshBuildingLevel();
-        OnBuildingIconClickEvent(num);
+        OnBuildingIconClickEvent(SelectFurnitureID);
         BuildingTransform.Find("Text_Name").GetComponent<Text>().text = CurBuildingData.Name;
     }
 
     private void RefreshBuildingLevel()
     {
-        float num = CurBuildingLevel / MaxBuildingLevel;
-        BuildingTransform.Find("Text_LV").GetComponent<Text>().text = $"{Mathf.CeilToInt(num * 100f)}%";
-        BuildingTransform.Find("ImageLvBG/ImageLvRate").GetComponent<Image>().fillAmount = num;
+        float LevelRate = CurBuildingLevel / MaxBuildingLevel;
+        BuildingTransform.Find("Text_LV").GetComponent<Text>().text = $"{Mathf.CeilToInt(LevelRate * 100f)}%";
+        BuildingTransform.Find("ImageLvBG/ImageLvRate").GetComponent<Image>().fillAmount = LevelRate;
     }
 
     private void RefreshBuildMaterial(CFurniture CurFurniture = null, string PrefabName = null)
@@ -199,10 +197,10 @@ public class CBuildingUI : CBaseUI
             }
             else
             {
-                MeshRenderer[] componentsInChildren = CurPreCreatedObject.GetComponentsInChildren<MeshRenderer>();
-                for (int i = 0; i < componentsInChildren.Length; i++)
+                MeshRenderer[] OldRenderers = CurPreCreatedObject.GetComponentsInChildren<MeshRenderer>();
+                for (int i = 0; i < OldRenderers.Length; i++)
                 {
-                    componentsInChildren[i].materials = CurPreCreatedMaterialList[i];
+                    OldRenderers[i].materials = CurPreCreatedMaterialList[i];
                 }
             }
             CurPreCreatedMaterialList.Clear();
@@ -221,113 +219,109 @@ public class CBuildingUI : CBaseUI
         {
             CurPreCreatedObject = CurFurniture.FurnitureObject;
         }
-        MeshRenderer[] componentsInChildren2 = CurPreCreatedObject.GetComponentsInChildren<MeshRenderer>();
-        foreach (MeshRenderer meshRenderer in componentsInChildren2)
+        MeshRenderer[] Renderers = CurPreCreatedObject.GetComponentsInChildren<MeshRenderer>();
+        foreach (MeshRenderer meshRenderer in Renderers)
         {
             CurPreCreatedMaterialList.Add(meshRenderer.materials);
-            Material[] array = new Material[meshRenderer.materials.Length];
+            Material[] PreviewMaterials = new Material[meshRenderer.materials.Length];
             for (int j = 0; j < meshRenderer.materials.Length; j++)
             {
-                array[j] = ((CurFurniture.CurLevel == 0) ? assetBundle.LoadAsset<Material>("Blending") : assetBundle.LoadAsset<Material>("Objflicker"));
+                PreviewMaterials[j] = ((CurFurniture.CurLevel == 0) ? assetBundle.LoadAsset<Material>("Blending") : assetBundle.LoadAsset<Material>("Objflicker"));
             }
-            meshRenderer.materials = array;
+            meshRenderer.materials = PreviewMaterials;
         }
     }
 
     private void RefreshFurniture(CFurniture Furniture)
     {
         CObjectData OutObjectData = null;
-        int num = Furniture.CurLevel;
-        if (num <= 0)
+        int Level = Furniture.CurLevel;
+        if (Level <= 0)
         {
-            num = 1;
+            Level = 1;
         }
-        if (!CGameDataMgr.Instance.ObjectDataMgr.GetObjectData(Furniture.ID / 100, num, out OutObjectData))
+        if (!CGameDataMgr.Instance.ObjectDataMgr.GetObjectData(Furniture.ID / 100, Level, out OutObjectData))
         {
             return;
         }
-        bool activeState = Furniture.IsUpgradeState();
-        bool flag = Furniture.IsExistState();
+        bool UpgradeState = Furniture.IsUpgradeState();
+        bool UnbuiltState = Furniture.IsUnbuiltState();
         AssetBundle assetBundle = AssetBundleManager.GetAssetBundle(GameDefine.UIAssetBundle);
         RefreshBuildMaterial(Furniture, OutObjectData.ObjectPrefab);
         CurOldFurniture = Furniture;
         ObjectTransform.Find("ObjName").GetComponent<Text>().text = OutObjectData.Name;
         ObjectTransform.Find("ObjInfo").GetComponent<Text>().text = OutObjectData.Describe;
         ObjectTransform.Find("ObjImage").GetComponent<Image>().sprite = assetBundle.LoadAsset<Sprite>(OutObjectData.IconPrefab);
-        Component component = ObjectTransform.Find("btn_build/Button_build");
-        component.gameObject.SetActive(activeState);
-        ObjectTransform.Find("btn_build/GameObject").gameObject.SetActive(!activeState);
-        ObjectTransform.Find("btn_build/Button_build/Text").GetComponent<Text>().text = (flag ? "\u5efa\u9020" : "\u5347\u7ea7");
+        Transform BuildButton = ObjectTransform.Find("btn_build/Button_build");
+        BuildButton.gameObject.SetActive(UpgradeState);
+        ObjectTransform.Find("btn_build/GameObject").gameObject.SetActive(!UpgradeState);
+        ObjectTransform.Find("btn_build/Button_build/Text").GetComponent<Text>().text = (UnbuiltState ? "\u5efa\u9020" : "\u5347\u7ea7");
         CurBuildMoney = OutObjectData.Money;
-        float num2 = OutObjectData.Time;
-        float num3 = 0f;
-        if (!flag)
+        float CurTime = OutObjectData.Time;
+        float TimeChange = 0f;
+        if (!UnbuiltState)
         {
-            if (CGameDataMgr.Instance.ObjectDataMgr.GetObjectData(Furniture.ID / 100, num + 1, out OutObjectData))
+            if (CGameDataMgr.Instance.ObjectDataMgr.GetObjectData(Furniture.ID / 100, Level + 1, out OutObjectData))
             {
                 CurBuildMoney = OutObjectData.Money;
-                num3 = OutObjectData.Time - num2;
+                TimeChange = OutObjectData.Time - CurTime;
             }
         }
         else
         {
-            num2 = 0f;
-            num3 = OutObjectData.Time;
+            CurTime = 0f;
+            TimeChange = OutObjectData.Time;
         }
-        CurBuildMoney = Mathf.CeilToInt((float)CurBuildMoney * (1f + CGameMapManager.GetInstance().CurMapData.CostRate + CurBuilding.GetBuildingUpgradeCostPercentage()));
+        CurBuildMoney = Mathf.CeilToInt(CurBuildMoney * (1f + CGameMapManager.GetInstance().CurMapData.CostRate + CurBuilding.GetBuildingUpgradeCostPercentage()));
         ObjectTransform.Find("btn_build/Button_build/NeedMoney").GetComponent<Text>().text = GameCommon.MoneyConvertUnitToText(CurBuildMoney);
-        CPlayerController cPlayerController = CPlayerController.GetInstance();
-        Color color = GameConstant.GetInstance.ColorDataList[2].color;
-        Color color2 = GameConstant.GetInstance.ColorDataList[3].color;
-        component.GetComponent<Image>().color = ((cPlayerController.PlayerData.PlayerCoin - CurBuildMoney >= 0) ? color2 : color);
+        BuildButton.GetComponent<Image>().color = CPlayerController.GetInstance().PlayerData.PlayerCoin - CurBuildMoney >= 0 ? GameConstant.GetInstance.ColorDataList[(int)ColorType.Green].color : GameConstant.GetInstance.ColorDataList[(int)ColorType.BluePurple].color;
         RefreshBuildingLevel();
-        int count = Furniture.ArticlePropertyDictionary.Count;
-        Transform transform = ObjectTransform.Find("ObjAttribute");
-        RefreshFurnitureProperty(Furniture.ArticlePropertyDictionary, OutObjectData, activeState, transform);
-        if (num2 != 0f)
+        int PropertyCount = Furniture.ArticlePropertyDictionary.Count;
+        Transform AttributeTransform = ObjectTransform.Find("ObjAttribute");
+        RefreshFurnitureProperty(Furniture.ArticlePropertyDictionary, OutObjectData, UpgradeState, AttributeTransform);
+        if (CurTime != 0f)
         {
             GameObject gameObject = null;
-            if (count < transform.childCount)
+            if (PropertyCount < AttributeTransform.childCount)
             {
-                gameObject = transform.GetChild(count).gameObject;
-                gameObject.SetActive(value: true);
+                gameObject = AttributeTransform.GetChild(PropertyCount).gameObject;
+                gameObject.SetActive(true);
             }
             else
             {
                 gameObject = (GameMain.instantiate(assetBundle.LoadAsset("Attribute")) as GameObject);
-                gameObject.transform.SetParent(transform, worldPositionStays: false);
+                gameObject.transform.SetParent(AttributeTransform, worldPositionStays: false);
             }
             gameObject.transform.Find("Image").GetComponent<Image>().sprite = assetBundle.LoadAsset<Sprite>("clock");
             CTipsDataMgr tipsDataMgr = CGameDataMgr.Instance.TipsDataMgr;
-            string empty = string.Empty;
-            empty = ((!(num3 != 0f)) ? tipsDataMgr.GetTipsText(2000u, num2) : tipsDataMgr.GetTipsText(2001u, num2, (!(num3 >= 0f)) ? "-" : "+", Mathf.Abs(num3)));
-            gameObject.transform.Find("Text").GetComponent<Text>().text = empty;
+            string TimeText = TimeChange != 0f ? tipsDataMgr.GetTipsText(2001, CurTime, TimeChange >= 0f ? "+" : "-", Mathf.Abs(TimeChange)) : tipsDataMgr.GetTipsText(2000, CurTime);
+            gameObject.transform.Find("Text").GetComponent<Text>().text = TimeText;
         }
-        transform = BuildingTransform.Find("BuildingAttribute");
-        RefreshFurnitureProperty(CurBuilding.PropertyDictionary, OutObjectData, activeState, transform);
+        AttributeTransform = BuildingTransform.Find("BuildingAttribute");
+        RefreshFurnitureProperty(CurBuilding.PropertyDictionary, OutObjectData, UpgradeState, AttributeTransform);
     }
 
     private void RefreshFurnitureProperty(Dictionary<ArticlePropertyType_Enum, float> PropertyDictionary, CObjectData ObjectData, bool UpgradeState, Transform PropertyTransform)
     {
-        int num = 0;
-        int num2 = 0;
+        int PropertyType = 0;
+        int ItemIndex = 0;
         Sprite sprite = null;
         GameObject gameObject = null;
-        string[] array = new string[2]
+        string[] IconNames = new string[2]
         {
             string.Empty,
             "Money_2"
         };
-        string empty = string.Empty;
+        string PropertyText = string.Empty;
         CTipsDataMgr tipsDataMgr = CGameDataMgr.Instance.TipsDataMgr;
         AssetBundle assetBundle = AssetBundleManager.GetAssetBundle(GameDefine.UIAssetBundle);
-        foreach (KeyValuePair<ArticlePropertyType_Enum, float> PropertyDictionary2 in PropertyDictionary)
+        foreach (KeyValuePair<ArticlePropertyType_Enum, float> Property in PropertyDictionary)
         {
-            num = (int)PropertyDictionary2.Key;
-            if (num2 < PropertyTransform.childCount)
+            PropertyType = (int)Property.Key;
+            if (ItemIndex < PropertyTransform.childCount)
             {
-                gameObject = PropertyTransform.GetChild(num2).gameObject;
-                gameObject.SetActive(value: true);
+                gameObject = PropertyTransform.GetChild(ItemIndex).gameObject;
+                gameObject.SetActive(true);
             }
             else
             {
@@ -335,40 +329,40 @@ public class CBuildingUI : CBaseUI
                 gameObject.transform.SetParent(PropertyTransform, worldPositionStays: false);
             }
             sprite = null;
-            if (num < array.Length)
+            if (PropertyType < IconNames.Length)
             {
-                sprite = assetBundle.LoadAsset<Sprite>(array[num]);
+                sprite = assetBundle.LoadAsset<Sprite>(IconNames[PropertyType]);
             }
             gameObject.transform.Find("Image").GetComponent<Image>().sprite = sprite;
             if (UpgradeState)
             {
-                float num3 = 0f;
-                string text = string.Empty;
-                if (ObjectData.AttributeDictionary.ContainsKey(num))
+                float AttributeValue = 0f;
+                string Sign = string.Empty;
+                if (ObjectData.AttributeDictionary.ContainsKey(PropertyType))
                 {
-                    num3 = ObjectData.AttributeDictionary[num];
+                    AttributeValue = ObjectData.AttributeDictionary[PropertyType];
                 }
-                if (num3 != 0f)
+                if (AttributeValue != 0f)
                 {
-                    text = ((!(num3 >= 0f)) ? "-" : "+");
-                    empty = tipsDataMgr.GetTipsText(2003u, PropertyDictionary2.Value, text, num3);
+                    Sign = AttributeValue >= 0f ? "+" : "-";
+                    PropertyText = tipsDataMgr.GetTipsText(2003, Property.Value, Sign, AttributeValue);
                 }
                 else
                 {
-                    empty = tipsDataMgr.GetTipsText(2000u, PropertyDictionary2.Value);
+                    PropertyText = tipsDataMgr.GetTipsText(2000, Property.Value);
                 }
             }
             else
             {
-                empty = tipsDataMgr.GetTipsText(2000u, PropertyDictionary2.Value);
+                PropertyText = tipsDataMgr.GetTipsText(2000, Property.Value);
             }
-            gameObject.transform.Find("Text").GetComponent<Text>().text = empty;
-            num2++;
+            gameObject.transform.Find("Text").GetComponent<Text>().text = PropertyText;
+            ItemIndex++;
         }
-        while (num2 < PropertyTransform.childCount)
+        while (ItemIndex < PropertyTransform.childCount)
         {
-            PropertyTransform.GetChild(num2).gameObject.SetActive(value: false);
-            num2++;
+            PropertyTransform.GetChild(ItemIndex).gameObject.SetActive(false);
+            ItemIndex++;
         }
     }
 
@@ -378,31 +372,31 @@ public class CBuildingUI : CBaseUI
         {
             return;
         }
-        bool flag = CPlayerController.GetInstance().PlayerData.PlayerCoin - FrunitureMoney >= 0;
+        bool EnoughMoney = CPlayerController.GetInstance().PlayerData.PlayerCoin - FrunitureMoney >= 0;
         BuildingObject.transform.Find("Image_up/Text_Lev").GetComponent<Text>().text = ((Furniture.CurLevel > 0) ? Furniture.CurLevel.ToString() : string.Empty);
-        Transform transform = BuildingObject.transform.Find("Image_up/Image_arrow");
-        bool flag2 = Furniture.IsExistState();
-        bool flag3 = Furniture.IsUpgradeState();
-        transform.gameObject.SetActive(flag3);
-        Component component = BuildingObject.transform.Find("Image_up");
-        component.gameObject.SetActive(!flag2);
-        component.GetComponent<Image>().color = ((flag && flag3) ? GameConstant.GetInstance.ColorDataList[3].color : GameConstant.GetInstance.ColorDataList[4].color);
-        Image component2 = BuildingObject.transform.Find("Image_Add").GetComponent<Image>();
-        component2.gameObject.SetActive(flag2);
-        Image component3 = BuildingObject.transform.Find("ObjIcon").GetComponent<Image>();
-        component2.color = (flag ? GameConstant.GetInstance.ColorDataList[3].color : GameConstant.GetInstance.ColorDataList[2].color);
-        BuildingObject.GetComponent<Image>().color = (flag2 ? GameConstant.GetInstance.ColorDataList[4].color : GameConstant.GetInstance.ColorDataList[5].color);
+        Transform ArrowTransform = BuildingObject.transform.Find("Image_up/Image_arrow");
+        bool UnbuiltState = Furniture.IsUnbuiltState();
+        bool UpgradeState = Furniture.IsUpgradeState();
+        ArrowTransform.gameObject.SetActive(UpgradeState);
+        Transform LevelTransform = BuildingObject.transform.Find("Image_up");
+        LevelTransform.gameObject.SetActive(!UnbuiltState);
+        LevelTransform.GetComponent<Image>().color = ((EnoughMoney && UpgradeState) ? GameConstant.GetInstance.ColorDataList[(int)ColorType.Green].color : GameConstant.GetInstance.ColorDataList[4].color);
+        Image AddImage = BuildingObject.transform.Find("Image_Add").GetComponent<Image>();
+        AddImage.gameObject.SetActive(UnbuiltState);
+        Image IconImage = BuildingObject.transform.Find("ObjIcon").GetComponent<Image>();
+        AddImage.color = (EnoughMoney ? GameConstant.GetInstance.ColorDataList[(int)ColorType.Green].color : GameConstant.GetInstance.ColorDataList[(int)ColorType.BluePurple].color);
+        BuildingObject.GetComponent<Image>().color = (UnbuiltState ? GameConstant.GetInstance.ColorDataList[4].color : GameConstant.GetInstance.ColorDataList[5].color);
         if (CurSelectObject == BuildingObject)
         {
-            component3.color = GameConstant.GetInstance.ColorDataList[0].color;
+            IconImage.color = GameConstant.GetInstance.ColorDataList[0].color;
         }
-        else if (flag2)
+        else if (UnbuiltState)
         {
-            component3.color = GameConstant.GetInstance.ColorDataList[6].color;
+            IconImage.color = GameConstant.GetInstance.ColorDataList[6].color;
         }
         else
         {
-            component3.color = GameConstant.GetInstance.ColorDataList[1].color;
+            IconImage.color = GameConstant.GetInstance.ColorDataList[1].color;
         }
     }
 
@@ -412,8 +406,8 @@ public class CBuildingUI : CBaseUI
         {
             return;
         }
-        long num = 0L;
-        int num2 = 0;
+        long FurnitureMoney = 0;
+        int NextLevel = 0;
         CFurniture OutFurniture = null;
         CObjectData OutObjectData = null;
         CObjectDataMgr objectDataMgr = CGameDataMgr.Instance.ObjectDataMgr;
@@ -425,29 +419,26 @@ public class CBuildingUI : CBaseUI
             }
             if (OutFurniture.CurLevel == 0)
             {
-                num2 = 1;
+                NextLevel = 1;
             }
             else
             {
-                num2 = Mathf.Clamp(OutFurniture.CurLevel + 1, 1, OutFurniture.MaxLevel);
+                NextLevel = Mathf.Clamp(OutFurniture.CurLevel + 1, 1, OutFurniture.MaxLevel);
             }
-            if (!objectDataMgr.GetObjectData(item.Key / 100, num2, out OutObjectData))
+            if (!objectDataMgr.GetObjectData(item.Key / 100, NextLevel, out OutObjectData))
             {
                 continue;
             }
             if (CurSelectObject == item.Value)
             {
-                num = CurBuildMoney;
-                Color color = GameConstant.GetInstance.ColorDataList[2].color;
-                Color color2 = GameConstant.GetInstance.ColorDataList[3].color;
-                ObjectTransform.Find("btn_build/Button_build").GetComponent<Image>().color = ((Money - CurBuildMoney >= 0) ? color2 : color);
+                FurnitureMoney = CurBuildMoney;
+                ObjectTransform.Find("btn_build/Button_build").GetComponent<Image>().color = Money - CurBuildMoney >= 0 ? GameConstant.GetInstance.ColorDataList[(int)ColorType.Green].color : GameConstant.GetInstance.ColorDataList[(int)ColorType.BluePurple].color;
             }
             else
             {
-                num = OutObjectData.Money;
-                num = Mathf.CeilToInt((float)num * (1f + CGameMapManager.GetInstance().CurMapData.CostRate + CurBuilding.GetBuildingUpgradeCostPercentage()));
+                FurnitureMoney = Mathf.CeilToInt(OutObjectData.Money * (1f + CGameMapManager.GetInstance().CurMapData.CostRate + CurBuilding.GetBuildingUpgradeCostPercentage()));
             }
-            RefreshFurnitureUI(item.Value, OutFurniture, num);
+            RefreshFurnitureUI(item.Value, OutFurniture, FurnitureMoney);
         }
     }
 
@@ -465,9 +456,9 @@ public class CBuildingUI : CBaseUI
         MoveFormYValue = MoveToYValue + BgTransform.localPosition.y;
         BuildingViewTransform = RootMainUI.transform.Find("Bg/BuildingContent");
         WorkerViewTransform = RootMainUI.transform.Find("Bg/Stafff");
-        WorkerViewTransform.gameObject.SetActive(value: false);
-        BuildingViewTransform.gameObject.SetActive(value: true);
-        RootMainUI.transform.Find("Bg/ToggleTag/Toggle_Staff").gameObject.SetActive(value: false);
+        WorkerViewTransform.gameObject.SetActive(false);
+        BuildingViewTransform.gameObject.SetActive(true);
+        RootMainUI.transform.Find("Bg/ToggleTag/Toggle_Staff").gameObject.SetActive(false);
         BuildingObjectParentPoint = BuildingViewTransform.Find("BuildLayout/Viewport/Content");
         ObjectTransform = BuildingViewTransform.Find("ObjInfo");
         BuildingTransform = BuildingViewTransform.Find("BuildInfo");
@@ -494,8 +485,7 @@ public class CBuildingUI : CBaseUI
                 {
                     UIAnimationState = true;
                 }
-                int timeState = TimeState;
-                TimeState = timeState + 1;
+                TimeState++;
             });
             BgTransform.DOLocalMoveY(MoveFormYValue, 0.3f).OnComplete(delegate
             {
@@ -504,8 +494,7 @@ public class CBuildingUI : CBaseUI
                 {
                     UIAnimationState = true;
                 }
-                int timeState = TimeState;
-                TimeState = timeState + 1;
+                TimeState++;
             });
         }
     }
@@ -519,9 +508,9 @@ public class CBuildingUI : CBaseUI
     {
         CurBuildingData = null;
         RefreshBuildMaterial();
-        BgTransform.DOLocalMoveY(0f - MoveToYValue, 0.3f).OnComplete(delegate
+        BgTransform.DOLocalMoveY(-MoveToYValue, 0.3f).OnComplete(delegate
         {
-            base.ShowUI(activeState: false);
+            base.ShowUI(false);
         });
         CPlayerTopUI PlayerTopUI = CGameUIManager.GetInstance().GetGameUIObject(GameUIEnum.PlayerTopUI) as CPlayerTopUI;
         MainCamera.DOOrthoSize(CurCameraFov, GameConstant.GetInstance.FovTime).OnUpdate(delegate
@@ -540,10 +529,10 @@ public class CBuildingUI : CBaseUI
         CFurniture OutFurniture = null;
         if (CGameMapManager.GetInstance().GetFurniture(CurBuildingData.ID, ID, out OutFurniture))
         {
-            AudioManager.Instance.PlaySound(1000u);
+            AudioManager.Instance.PlaySound(1000);
             CPlayerController.GetInstance().RefreshCameraPostion(OutFurniture.ParentRootTransform.position);
             RefreshFurniture(OutFurniture);
-            CurSelectObject = ((!CurBuildingDictionary.ContainsKey(ID)) ? null : CurBuildingDictionary[ID]);
+            CurSelectObject = CurBuildingDictionary.ContainsKey(ID) ? CurBuildingDictionary[ID] : null;
             XPointEvent.AutoAddListener(ObjectTransform.Find("btn_build/Button_build").gameObject, OnBuildingClickEvent, OutFurniture);
         }
     }
@@ -554,16 +543,16 @@ public class CBuildingUI : CBaseUI
         {
             return;
         }
-        AudioManager.Instance.PlaySound(1000u);
-        CFurniture cFurniture = (CFurniture)message;
-        int num = Mathf.Clamp(cFurniture.CurLevel + 1, cFurniture.CurLevel, cFurniture.MaxLevel);
+        AudioManager.Instance.PlaySound(1000);
+        CFurniture Furniture = (CFurniture)message;
+        int NextLevel = Mathf.Clamp(Furniture.CurLevel + 1, Furniture.CurLevel, Furniture.MaxLevel);
         CObjectData OutObjectData = null;
-        if (!CGameDataMgr.Instance.ObjectDataMgr.GetObjectData(cFurniture.ID / 100, num, out OutObjectData))
+        if (!CGameDataMgr.Instance.ObjectDataMgr.GetObjectData(Furniture.ID / 100, NextLevel, out OutObjectData))
         {
             return;
         }
-        CPlayerController cPlayerController = CPlayerController.GetInstance();
-        if (!cPlayerController.PlayerData.ChangePlayerCoin(-CurBuildMoney))
+        CPlayerController PlayerController = CPlayerController.GetInstance();
+        if (!PlayerController.PlayerData.ChangePlayerCoin(-CurBuildMoney))
         {
             (CGameUIManager.GetInstance().GetGameUIObject(GameUIEnum.EventUI) as CEventUI).AdvertisingContribution(EventType_Enum.EventType_Coin);
             return;
@@ -574,19 +563,19 @@ public class CBuildingUI : CBaseUI
             CurPreCreatedMaterialList.Clear();
             CurOldFurniture = null;
         }
-        cFurniture.CurLevel = num;
+        Furniture.CurLevel = NextLevel;
         CurBuildingLevel += 1f;
-        foreach (KeyValuePair<ArticlePropertyType_Enum, float> item in cFurniture.ArticlePropertyDictionary)
+        foreach (KeyValuePair<ArticlePropertyType_Enum, float> item in Furniture.ArticlePropertyDictionary)
         {
             CurBuilding.PropertyDictionary[item.Key] -= item.Value;
         }
-        cFurniture.CalculationProperty();
-        CurBuilding.CalculationProperty(cFurniture);
-        cFurniture.Create(OutObjectData.ObjectPrefab);
-        RefreshFurniture(cFurniture);
-        RefreshFurnitureUI(CurSelectObject, cFurniture, CurBuildMoney);
+        Furniture.CalculationProperty();
+        CurBuilding.CalculationProperty(Furniture);
+        Furniture.Create(OutObjectData.ObjectPrefab);
+        RefreshFurniture(Furniture);
+        RefreshFurnitureUI(CurSelectObject, Furniture, CurBuildMoney);
         CGameTimeManger.GameTimeManger.ExecuteGameScheduleLogicEvent(false, CurBuildingData.BuildingType);
-        cPlayerController.CheckTaskState();
+        PlayerController.CheckTaskState();
         if (CurTaskAction != null)
         {
             CurTaskAction();
@@ -599,7 +588,7 @@ public class CBuildingUI : CBaseUI
     {
         if (eventtype == GameEventTriggerType.PointerClick)
         {
-            AudioManager.Instance.PlaySound(1000u);
+            AudioManager.Instance.PlaySound(1000);
             CloseUI();
         }
     }

@@ -95,8 +95,8 @@ public class CFurniture
     {
         return CurLevel < MaxLevel;
     }
-    // 家具是否存在
-    public bool IsExistState()
+    // 家具是否未建造
+    public bool IsUnbuiltState()
     {
         return FurnitureObject == null;
     }
