@@ -27,7 +27,7 @@ public class CBuildingDataMgr
         {
             // 文本数据转换成实际数据
             buildingData = new CBuildingData();
-            int.TryParse(outList[i][(int)EMapAttribute.ID], out buildingData.ID);
+            int.TryParse(outList[i][(int)EBuidingAttribute.ID], out buildingData.ID);
             buildingData.Name = outList[i][(int)EBuidingAttribute.Name];
             buildingData.IconPrefab = outList[i][(int)EBuidingAttribute.IconPrefab];
             buildingData.LockPrefab = outList[i][(int)EBuidingAttribute.LockPrefab];

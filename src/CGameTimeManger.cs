@@ -163,7 +163,7 @@ public class CGameTimeManger
         CurTimeInterval = GameConstant.GetInstance.TimeInterval;
         ConvertSecondsToLoaclGameTime(OfflineTime, out CurHour, out CurMinute);
         CurGameStartTime = Time.realtimeSinceStartup;
-        CurLightTime = ((CurHour * 60) + CurMinute)*CurLightTimeInterval;
+        CurLightTime = ((CurHour * Constants.C_MINUTE_PER_HOUR) + CurMinute)*CurLightTimeInterval;
         CGameDataMgr.Instance.DailyScheduleDataMgr.GetDailyScheduleData(out DailyScheduleDataList);
         // Marks this first schedule pass as the initial one, which FirstScheduleLogicEvent reports
         // until the next hour change.
@@ -182,8 +182,8 @@ public class CGameTimeManger
         // with 90 added minutes the total is 570, giving hour 9 wrapped by C_HOUR_PER_DAY and
         // minute 570 modulo C_MINUTE_PER_HOUR.
         UInt64 TempTotalMinute = (UInt64)((float)Seconds / CurTimeInterval);
-        Int64 TempLocalTotalMinute = CurHour * 60 + CurMinute + (Int64)TempTotalMinute;
-        Hour = (int)((TempLocalTotalMinute / 60) % Constants.C_HOUR_PER_DAY);
+        Int64 TempLocalTotalMinute = CurHour * Constants.C_MINUTE_PER_HOUR + CurMinute + (Int64)TempTotalMinute;
+        Hour = (int)((TempLocalTotalMinute / Constants.C_MINUTE_PER_HOUR) % Constants.C_HOUR_PER_DAY);
         Minute = (int)(TempLocalTotalMinute % Constants.C_MINUTE_PER_HOUR);
     }
 
@@ -197,7 +197,7 @@ public class CGameTimeManger
     {
         // Unlike the method above, this ignores the current clock and converts the duration alone.
         UInt64 TempTotalMinute = (UInt64)((float)Seconds / CurTimeInterval);
-        Hour = (int)(TempTotalMinute / 60) % Constants.C_HOUR_PER_DAY;
+        Hour = (int)(TempTotalMinute / Constants.C_MINUTE_PER_HOUR) % Constants.C_HOUR_PER_DAY;
         Minute = (int)TempTotalMinute % Constants.C_MINUTE_PER_HOUR;
     }
 
@@ -210,7 +210,7 @@ public class CGameTimeManger
     public void ConvertGameTimeToSeconds(int Hour,int Minute,out float Seconds)
     {
         // Inverse of the conversion above; e.g. 1:30 is 90 minutes times CurTimeInterval seconds.
-        Seconds = ((Hour*60)+Minute)*CurTimeInterval;
+        Seconds = ((Hour*Constants.C_MINUTE_PER_HOUR)+Minute)*CurTimeInterval;
     }
 
     /// <summary>
@@ -269,11 +269,11 @@ public class CGameTimeManger
 
         // On the hour change, light time resets only at midnight, the schedule selection is
         // rebuilt for the new hour, and then fixed income is paid.
-        if (CurMinute >= 60)
+        if (CurMinute >= Constants.C_MINUTE_PER_HOUR)
         {
             CurMinute = 0;
             CurHour++;
-            if (CurHour >= 24)
+            if (CurHour >= Constants.C_HOUR_PER_DAY)
             {
                 CurLightTime = CurHour = 0;
             }

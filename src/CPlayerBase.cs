@@ -292,7 +292,7 @@ public class CPlayerBase
             else
             {
                 if(tHour >= StartTime || tHour < EndTime){
-                     tCurrentRunTime = (24 + EndTime - tHour) % 24;
+                     tCurrentRunTime = (Constants.C_HOUR_PER_DAY + EndTime - tHour) % Constants.C_HOUR_PER_DAY;
                     break;
                 }
             }

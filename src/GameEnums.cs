@@ -218,12 +218,12 @@ public enum EMapAttribute
 }
 
 /// <summary>
-/// BuidingCsv.txt columns. The building loader reads the ID through EMapAttribute.ID, so column 0
-/// is the building ID and these start at 1.
+/// BuidingCsv.txt columns.
 /// </summary>
 public enum EBuidingAttribute
 {
-    Name = 1,
+    ID = 0,
+    Name,
     IconPrefab,
     LockPrefab,
     BuildPrefab,

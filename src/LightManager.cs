@@ -22,7 +22,7 @@ public class LightManager : MonoBehaviour
             return;
 
         // Hours outside 0–24 are clamped first, so 25.5 samples the curve at 24.
-        CurLight.intensity = IntensityCurve.Evaluate(Mathf.Clamp(Time,0,24));
+        CurLight.intensity = IntensityCurve.Evaluate(Mathf.Clamp(Time,0,Constants.C_HOUR_PER_DAY));
     }
 
 }
