@@ -78,9 +78,9 @@ public class CFurniture
                     ShadowObject.transform.SetParent(ParentRootTransform, false);
                     ShadowObject.SetActive(bEnableState);
                 }
-                if (ObjectData.RelatedRoleId != 0& bArticleState)
+                if (ObjectData.RelatedRoleId != 0 && bArticleState)
                 {
-                    RoleCountAction((int)(ID));
+                    RoleCountAction(ID);
                 }
                 if(ObjectData.ObjectType == 119)
                 {

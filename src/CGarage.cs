@@ -128,7 +128,7 @@ public class CGarage : CBuildingBase
         // 分配消防员
         List<uint> CurPlayerIDList = null;
         bool bFullState = false;
-        if(BuildingList.Find((CBuildingBase Value) => { Value.GetBuildingPlayer(CurFurnitureID, out CurPlayerIDList); return CurPlayerIDList.Count >= (uint)4 && AttendancePlayerIDList.FindIndex((uint ID)=> { return CurPlayerIDList.Contains(ID); }) == -1; }) == null)
+        if(BuildingList.Find((CBuildingBase Value) => { Value.GetBuildingPlayer(CurFurnitureID, out CurPlayerIDList); return CurPlayerIDList.Count >= 4 && AttendancePlayerIDList.FindIndex((uint ID)=> { return CurPlayerIDList.Contains(ID); }) == -1; }) == null)
         {
             foreach(var Building in BuildingList)
             {

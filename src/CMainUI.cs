@@ -272,7 +272,7 @@ public class CMainUI : CBaseUI
 		if (eventtype != GameEventTriggerType.PointerClick)
 			return;
 
-        AudioManager.Instance.PlaySound(1000u);
+        AudioManager.Instance.PlaySound(1000);
 
 		CTaskUI CurTaskUI = CGameUIManager.GetInstance().GetGameUIObject(GameUIEnum.TaskUI) as CTaskUI;
 		CurTaskUI.InitTaskData(RefreshGameTaskUI, PlayMoneyEffect, PlayDiamondEffect);
@@ -289,9 +289,9 @@ public class CMainUI : CBaseUI
 		if (CurTaskData == null)
 			return;
 
-        AudioManager.Instance.PlaySound(1000u);
+        AudioManager.Instance.PlaySound(1000);
 
-        LookOverTask(CurTaskData, RefreshGameTaskUI); ;
+        LookOverTask(CurTaskData, RefreshGameTaskUI);
 	}
 
 	/// <summary>
@@ -342,7 +342,7 @@ public class CMainUI : CBaseUI
 		{
 			int MoneyNum = CurTaskData.Money > 0 ? CurTaskData.Money : CurTaskData.Diamond;
 			TaskRewardTransform.GetComponent<Image>().sprite = UIAssetBundle.LoadAsset<Sprite>(CurTaskData.Money > 0 ? "Money_2" : "Diamond");
-			TaskRewardTransform.Find("Text_Reward").GetComponent<Text>().text = CGameDataMgr.Instance.TipsDataMgr.GetTipsText(2005u, GameCommon.MoneyConvertUnitToText(MoneyNum));
+			TaskRewardTransform.Find("Text_Reward").GetComponent<Text>().text = CGameDataMgr.Instance.TipsDataMgr.GetTipsText(2005, GameCommon.MoneyConvertUnitToText(MoneyNum));
 
 			XPointEvent.AutoAddListener(TaskTransform.gameObject, OnTaskRewardEvent, CurTaskData);
 			XPointEvent.AutoAddListener(TaskTransform.parent.Find("Image").gameObject, OnTaskRewardEvent, CurTaskData);
@@ -368,7 +368,7 @@ public class CMainUI : CBaseUI
 		if (TaskData == null)
 			return;
 
-        AudioManager.Instance.PlaySound(1000u);
+        AudioManager.Instance.PlaySound(1000);
 
 		CPlayerController CurPlayerController = CPlayerController.GetInstance();
 
@@ -403,7 +403,7 @@ public class CMainUI : CBaseUI
         if (eventtype != GameEventTriggerType.PointerClick)
             return;
 
-        AudioManager.Instance.PlaySound(1000u);
+        AudioManager.Instance.PlaySound(1000);
 
         CurDoubleIncomeUI = CGameUIManager.GetInstance().GetGameUIObject(GameUIEnum.DoubleIncomeUI) as CDoubleIncomeUI;
         CurDoubleIncomeUI.InitData(OnSueecssWatchAdEvent);
@@ -419,7 +419,7 @@ public class CMainUI : CBaseUI
         if (eventtype != GameEventTriggerType.PointerClick)
             return;
 
-        AudioManager.Instance.PlaySound(1000u);
+        AudioManager.Instance.PlaySound(1000);
 
         CGameUIManager.GetInstance().GetGameUIObject(GameUIEnum.SettingUI).ShowUI();
     }
@@ -556,7 +556,7 @@ public class CMainUI : CBaseUI
 		if (eventtype != GameEventTriggerType.PointerClick)
 			return;
 
-        AudioManager.Instance.PlaySound(1000u);
+        AudioManager.Instance.PlaySound(1000);
 
 		// 关闭界面
 		RootMainUI.transform.Find("EventRight/EventBtn").DOLocalMoveX(RandomEventBtnPosX, 0.5f);

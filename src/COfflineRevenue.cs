@@ -125,7 +125,7 @@ public class COfflineRevenue : CBaseUI
         PlayerData.PlayerCoinMagnification = PlayerCoinMagnification;
         CurOfflineGameRevenue = 0;
 
-        AudioManager.Instance.PlaySound(1001u);
+        AudioManager.Instance.PlaySound(1001);
 
         CloseUI();
     }
@@ -143,7 +143,7 @@ public class COfflineRevenue : CBaseUI
             return;
         }
 
-        AudioManager.Instance.PlaySound(1000u);
+        AudioManager.Instance.PlaySound(1000);
 
         CloseUI();
     }
@@ -153,7 +153,7 @@ public class COfflineRevenue : CBaseUI
         if (eventtype != GameEventTriggerType.PointerClick)
             return;
 
-        AudioManager.Instance.PlaySound(1000u);
+        AudioManager.Instance.PlaySound(1000);
 
         COhayooSDK.Inst.ShowRewardVideoAd(OnSueecssWatchAdEvent);
     }

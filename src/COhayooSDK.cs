@@ -158,7 +158,6 @@ public class COhayooSDK
             // An error clears the loading flag but leaves the ad null, so the next ShowRewardVideoAd
             // asks for another load and refuses to play until one succeeds.
             isLoadingAd = false;
-            string print_msg = "OnRewardVideoAdError-- code : " + code + "--message : " + message;
         };
         // A loaded ad is stored and becomes playable, but the playback callbacks are wired only
         // when the cached callback below fires.

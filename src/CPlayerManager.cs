@@ -101,7 +101,7 @@ public class CPlayerManager
         }
         else if (SpawnPlayerTimer.bFlagDelete)
         {
-            (SpawnPlayerTimer as CTimerBase).SetDeleteFlag(false);
+            SpawnPlayerTimer.SetDeleteFlag(false);
             CTimerManager.Instance.RegisterTimer(SpawnPlayerTimer);
         }
         SpawnPlayeDictionary.Add(PlayerData, BuildingID);
@@ -132,7 +132,7 @@ public class CPlayerManager
         int Count = SpawnPlayeDictionary.Count;
         if (Count <= 1)
         {
-            (SpawnPlayerTimer as CTimerBase).SetDeleteFlag(true);
+            SpawnPlayerTimer.SetDeleteFlag(true);
             if (Count == 0) {
                 return;
             }  
