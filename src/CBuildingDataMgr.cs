@@ -146,9 +146,9 @@ public class CBuildingDataMgr
     /// Scans every loaded building and returns those whose BuildingType equals the argument. The
     /// result is a new list, possibly empty, and the method always returns true.
     /// </summary>
-    public bool GetBuildingData(int ByteType, out List<CBuildingData> BuildingDataList)
+    public bool GetBuildingData(int BuildingType, out List<CBuildingData> BuildingDataList)
     {
-        BuildingDataList = GameBuildingDataDictionary.Values.ToList().FindAll((CBuildingData Value) => { return Value.BuildingType == ByteType; });
+        BuildingDataList = GameBuildingDataDictionary.Values.ToList().FindAll((CBuildingData Value) => { return Value.BuildingType == BuildingType; });
         return true;
     }
 }

@@ -398,12 +398,12 @@ public class CGameMapManager
                     return Value.CheckBuildingConform(PlayerID, CurDailyScheduleData);
                 });
 
-                int PackageDataIndex = CurConformBuildingBaseList.Count;
+                int ConformBuildingCount = CurConformBuildingBaseList.Count;
                 // When no building qualifies, DailyScheduleData is still set but ActionBuilding
                 // stays null, so callers must check both outputs.
-                if (PackageDataIndex > 0)
+                if (ConformBuildingCount > 0)
                 {
-                    ActionBuilding = CurConformBuildingBaseList[UnityEngine.Random.Range(0, PackageDataIndex)];
+                    ActionBuilding = CurConformBuildingBaseList[UnityEngine.Random.Range(0, ConformBuildingCount)];
                 }
             }
         }

@@ -187,16 +187,16 @@ public class CGarage : CBuildingBase
                     {
                         // 讲消防员设置到出勤点上
                         CPlayerBase FirePlayer = null;
-                        List<CPlayerBase> PlayerIEnumeratorList = new List<CPlayerBase>();
+                        List<CPlayerBase> FirePlayerList = new List<CPlayerBase>();
                         foreach (var ID in FireTruckDictionary[FireTruckID])
                         {
                             if (CPlayerManager.GetInstance().GetPlayer(ID, out FirePlayer))
                             {
                                 FirePlayer.SetPlayerAction((int)RoleState_Enum.FreeState, FireTruckID);
-                                PlayerIEnumeratorList.Add(FirePlayer);
+                                FirePlayerList.Add(FirePlayer);
                             }
                         }
-                        yield return new WaitUntil(()=> PlayerIEnumeratorList.FindAll((CPlayerBase Value)=>Value.PlayerAction == (int)RoleState_Enum.CalculationState).Count == 4);
+                        yield return new WaitUntil(()=> FirePlayerList.FindAll((CPlayerBase Value)=>Value.PlayerAction == (int)RoleState_Enum.CalculationState).Count == 4);
                         // 动画时间
                         float Duration = CurFireTruckData.Time;
                         // 生成消防车
@@ -219,7 +219,7 @@ public class CGarage : CBuildingBase
                         // 销毁消防车
                         GameObject.Destroy(CurFireTruckObject);
                         // 回到原位消领报酬
-                        foreach (var Player in PlayerIEnumeratorList)
+                        foreach (var Player in FirePlayerList)
                         {
                             Player.SetPlayerAction((int)RoleState_Enum.SchedulingState);
                         }
@@ -231,7 +231,7 @@ public class CGarage : CBuildingBase
                             PlayerTopUI.AddMoneyIconUI(meData.PlayerCoin - OldPlayerCoin, CurFurniture.FurnitureObject.transform.position);
                         }
                         // 等待移动到用户场景
-                        yield return new WaitUntil(() => PlayerIEnumeratorList.FindAll((CPlayerBase Value) => { return Value.PlayerAction == -1; }).Count == 4);
+                        yield return new WaitUntil(() => FirePlayerList.FindAll((CPlayerBase Value) => { return Value.PlayerAction == -1; }).Count == 4);
                     }
                 }
             }

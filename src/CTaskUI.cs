@@ -169,14 +169,14 @@ public class CTaskUI : CBaseUI
         {
             return;
         }
-        CTaskData message1 = (CTaskData)message;
-        if (message1 == null)
+        CTaskData TaskData = (CTaskData)message;
+        if (TaskData == null)
         {
             return;
         }
         AudioManager.Instance.PlaySound(1000);
         // The panel closes only when LookOverTask reports true.
-        if (LookOverTask(message1, CurTaskAction))
+        if (LookOverTask(TaskData, CurTaskAction))
         {
             OnCloseEvent(eventtype, null, eventData);
         }
@@ -188,15 +188,15 @@ public class CTaskUI : CBaseUI
         {
             return;
         }
-        CTaskData message1 = (CTaskData)message;
-        if (message1 == null)
+        CTaskData TaskData = (CTaskData)message;
+        if (TaskData == null)
         {
             return;
         }
         AudioManager.Instance.PlaySound(1000);
         CPlayerController MainPlayController = CPlayerController.GetInstance();
         // The task ID must still be in the progress dictionary. Otherwise nothing is granted.
-        if (!MainPlayController.GameTaskDataDictionary.ContainsKey((ushort)message1.ID))
+        if (!MainPlayController.GameTaskDataDictionary.ContainsKey((ushort)TaskData.ID))
         {
             return;
         }
@@ -204,9 +204,9 @@ public class CTaskUI : CBaseUI
         CLocalPlayerData LocalPlayer = MainPlayController.PlayerData;
         // This matches the row display: a positive Money pays coins, and otherwise Diamond is
         // paid.
-        if (message1.Money > 0)
+        if (TaskData.Money > 0)
         {
-            LocalPlayer.ChangePlayerCoin(message1.Money);
+            LocalPlayer.ChangePlayerCoin(TaskData.Money);
             if (PlayMoneyAction != null)
             {
                 PlayMoneyAction(10, 20);
@@ -214,7 +214,7 @@ public class CTaskUI : CBaseUI
         }
         else
         {
-            LocalPlayer.ChangePlayerDiamond((uint)message1.Diamond);
+            LocalPlayer.ChangePlayerDiamond((uint)TaskData.Diamond);
             if (PlayDiamondAction != null)
             {
                 PlayDiamondAction(10, 20);
@@ -223,8 +223,8 @@ public class CTaskUI : CBaseUI
         // The claim is reported, the player data is given the claimed ID, and the controller
         // rechecks task state. Only after that is the panel redrawn, so it reflects the updated
         // tasks.
-        COhayooSDK.Inst.TaskEventLogReport((ushort)message1.ID);
-        LocalPlayer.GetNewTaskID((ushort)message1.ID);
+        COhayooSDK.Inst.TaskEventLogReport((ushort)TaskData.ID);
+        LocalPlayer.GetNewTaskID((ushort)TaskData.ID);
         MainPlayController.CheckTaskState();
         RefreshTaskUI();
         //通知主UI刷新数据

@@ -20,10 +20,10 @@ public class XButton : Button
 
     /// <summary>
     /// Cleared by SetDisabled and restored by SetHighlighted, or by SetNormal only while the group
-    /// still blocks raycasts. So SetNormal right after SetDisabled leaves help false, Update
+    /// still blocks raycasts. So SetNormal right after SetDisabled leaves clickable false, Update
     /// applies no state, and the disabled look stays.
     /// </summary>
-    bool help = true;
+    bool clickable = true;
     CanvasGroup group;
 
     protected override void Awake()
@@ -38,7 +38,7 @@ public class XButton : Button
 
     private void Update()
     {
-        if (normal && help) {
+        if (normal && clickable) {
             // Applied instantly each frame, overriding any transition the base class started.
             DoStateTransition(SelectionState.Normal, true);
         } else if (highlighted) {
@@ -66,7 +66,7 @@ public class XButton : Button
             }
         }
         if (group.blocksRaycasts) {
-            help = true;
+            clickable = true;
         }
     }
 
@@ -86,7 +86,7 @@ public class XButton : Button
             }
         }
         group.blocksRaycasts = true;
-        help = true;
+        clickable = true;
     }
 
     public void SetPressed()
@@ -110,7 +110,7 @@ public class XButton : Button
             }
         }
         group.blocksRaycasts = false;
-        help = false;
+        clickable = false;
     }
 
     /// <summary>
