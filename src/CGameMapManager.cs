@@ -299,7 +299,7 @@ public class CGameMapManager
         {
             return Value.BuildingData.BuildingType == (int)Type;
         });
-        return OutBuildingList.Count == 0 ? false : true;
+        return OutBuildingList.Count != 0;
     }
 
     /// <summary>
@@ -365,7 +365,7 @@ public class CGameMapManager
                 CurTaskNum += CurBuildingBaseList.Count;
                 break;
         }
-        return CurTaskNum == 0 ? false : true;
+        return CurTaskNum != 0;
     }
 
     /// <summary>

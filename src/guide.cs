@@ -589,7 +589,7 @@ public class CGuideUI : CBaseUI
             CurGuide.RaycastEnable = true;
             //隐藏和显示circle,rect
             CurCircleGuide.enabled = (CurGuideData.Shape == 1);
-            CurRectGuide.enabled = (CurGuideData.Shape != 1) ? true : false;
+            CurRectGuide.enabled = (CurGuideData.Shape != 1);
             CurMaskImage.color = CurGuideData.Transparent ? new Color(0, 0, 0, 0) : DefaultColor;
 
             float DalayTime = Mathf.Max(CurGuideData.MoveTime, CurGuideData.ScaleTime);
